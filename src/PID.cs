@@ -9,6 +9,7 @@ namespace Brametro {
 		float KP {get;}
 		float KI {get;}
 		float KD {get;}
+		float Update(float v, float dt);
 	}
 
 	class PID : IPid {

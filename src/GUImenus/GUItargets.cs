@@ -18,7 +18,7 @@ namespace Brametro
 		public		CFGI_KPS				locationList;
 		public		bool					toggleKSPmap		= false;
 		private		Stack<Part>				deathStack;
-		public		DoubleSwitch			visiblePopUp		= null;
+		public		DoubleSwitch			visiblePopUp;
 					GUItargetsListItem		activeGUItargetsListItem;
 		private		Vessel					deathVessel;
 		private		List<Part>				deathList;

@@ -214,10 +214,10 @@ namespace Brametro
 		{
 			if (system.IsHorizontal) {
 
-				hEnabled.set = system.guiSubSystems.SubsystemButton(hEnabled, name, color, out docked, new GUIsubsystems.Content(ContentGUI));//更换界面布尔值
+				hEnabled.set = system.guiSubSystems.SubsystemButton(hEnabled, name, color, out docked, new GUIsubsystems.Content(ContentGUI), id);//更换界面布尔值
 				vEnabled.set = false;//竖直布尔值
 			} else {
-				vEnabled.set = system.guiSubSystems.SubsystemButton(vEnabled, name, color, out docked, new GUIsubsystems.Content(ContentGUI));
+				vEnabled.set = system.guiSubSystems.SubsystemButton(vEnabled, name, color, out docked, new GUIsubsystems.Content(ContentGUI), id);
 				hEnabled.set = false;
 			}
 
@@ -469,7 +469,7 @@ namespace Brametro
 					string longitude = "";
 					
 					//检查PQS（行星四叉树卫星）是否位于地面交点直径的行星质心
-					if (PQS.LineSphereIntersection(position, surf.direction, system.vessel.mainBody.Radius, ref surfacePos)) {
+					if (PQS.LineSphereIntersection(position, surf.direction, system.vessel.mainBody.Radius, out surfacePos)) {
 						surfacePos += system.vessel.mainBody.position; // 将球体坐标转换为世界坐标
 						GS_destination_LATITUDE = system.vessel.mainBody.GetLatitude(surfacePos); // 单位为度
 						GS_destination_LONGITUDE = system.vessel.mainBody.GetLongitude(surfacePos); // 单位为度

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Brametro
+{
+	enum TargetType
+	{
+		Vessel,
+		Celestial_Body
+	}
+
+	class GUItargetsListItem
+	{
+		public string					id;
+		public TargetType				type;
+		public string					name;
+		public Component				c;
+		public int						a, b;
+		public GUItargetsList.Buttons[]	buttons;
+
+		public GUItargetsListItem(string id, TargetType type, string name, Component c, int a, int b)
+		{
+			this.id		= id;
+			this.type	= type;
+			this.name	= name;
+			this.c		= c;
+			this.a		= a;
+			this.b		= b;
+		}
+	}
+
+	class GUItargetsList
+	{
+		public delegate void Buttons(GUItargetsListItem item);
+
+		public List<GUItargetsListItem>	list	= new List<GUItargetsListItem>();
+		List<KeyValuePair<GUItargetsListItem, Action<GUItargetsListItem>>>	tasks	= new List<KeyValuePair<GUItargetsListItem, Action<GUItargetsListItem>>>();
+
+		public List<GUItargetsListItem> GetByTargetType(TargetType type)
+		{
+			return list.FindAll(i => i.type == type);
+		}
+
+		public void AddReplacement(GUItargetsListItem item)
+		{
+			int n = list.FindIndex(i => i.id == item.id);
+			if(n < 0) list.Add(item);
+			else list[n] = item;
+		}
+
+		public void Remove(GUItargetsListItem item)
+		{
+			list.Remove(item);
+		}
+
+		public void AddTask(GUItargetsListItem item, Action<GUItargetsListItem> action)
+		{
+			tasks.Add(new KeyValuePair<GUItargetsListItem, Action<GUItargetsListItem>>(item, action));
+		}
+
+		public void ExecuteTasks()
+		{
+			foreach(var t in tasks) t.Value(t.Key);
+			tasks.Clear();
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Brametro
+{
+	abstract class PartRoboticArm : Part
+	{
+		public abstract Transform armTip { get; }
+		public string ModuleNameXXX;
+		public LazorRoboticArmBuran robotArm;
+
+		protected override void onFlightStart()
+		{
+			if(!Modules.Contains(ModuleNameXXX)) AddModule(ModuleNameXXX);
+		}
+	}
+
+	interface IRoboticArmControl
+	{
+		void Initialize();
+		bool Fixed();
+		void Gui();
+	}
+
+	interface IRoboticArmControlSuper
+	{
+		string title { get; }
+		Vector3 cameraPosition { get; }
+		Vector3 cameraForward { get; }
+		Vector3 cameraNormal { get; }
+	}
+}
