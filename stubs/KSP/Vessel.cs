@@ -75,16 +75,17 @@ public class Vessel : MonoBehaviour, ITargetable
 
 	public void Die() { Die(true); }
 
-	internal void Die(bool killCrew)
+	// destroyed false: the vessel only goes away (a kerbal that boards), no kill and no destruction is reported.
+	internal void Die(bool destroyed)
 	{
 		foreach (Part p in parts)
 		{
-			if (killCrew)
+			if (destroyed)
 				foreach (ProtoCrewMember c in p.protoModuleCrew)
 					GameEvents.onCrewKilled.Fire(new EventReport(FlightEvents.CREW_KILLED, p, c.name));
 			Destroy(p.gameObject);
 		}
-		GameEvents.onVesselDestroy.Fire(this);
+		if (destroyed) GameEvents.onVesselDestroy.Fire(this);
 		FlightGlobals.Vessels.Remove(this);
 		Destroy(gameObject);
 	}
