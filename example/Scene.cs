@@ -51,7 +51,7 @@ static class Scene
 		System = (LazorSystem)AddPart(Craft, "LazorSystem", null, Vector3.zero);
 		System.protoModuleCrew.Add(new ProtoCrewMember("Jebediah Kerman"));
 		System.CrewCapacity = 1;
-		Tank = AddPart(Craft, "Part", System, new Vector3(0, -2, 0));
+		Tank = AddPart(Craft, "Part", System, new Vector3(0, -2, 0), "Fuel Tank");
 		Resource(Tank, "LiquidFuel", 360);
 		Resource(Tank, "ElectricCharge", 1000);
 		for (int i = 0; i < 2; i++)
@@ -68,10 +68,10 @@ static class Scene
 		Transform t = Child(Child(Child(Arm.transform, "model"), "Buran"), "arm_base");
 		foreach (string n in new string[] { "Arm_base_rotate", "arm_shoulder", "Arm_shoulder_long", "arm_elbow_long", "Arm_whist", "Arm_whist_rotate", "Arm_camera" })
 			t = Child(t, n);
-		Turret = AddPart(Craft, "Part", Tank, new Vector3(0, -4, 1));
+		Turret = AddPart(Craft, "Part", Tank, new Vector3(0, -4, 1), "Lazor Turret");
 		Turret.AddModule("LazorControlT1");
 		Turret.AddModule("LazorTriggerContinous");
-		Missile = AddPart(Craft, "Part", Tank, new Vector3(0, -4, -1));
+		Missile = AddPart(Craft, "Part", Tank, new Vector3(0, -4, -1), "Lazor Missile");
 		Missile.gameObject.AddComponent<Rigidbody>();
 		Missile.AddModule("LazorControlT2");
 		Missile.AddModule("LazorWarhead");
@@ -126,9 +126,9 @@ static class Scene
 	}
 
 	// KSP creates the part class named in the craft file.
-	public static Part AddPart(Vessel v, string className, Part parent, Vector3 offset)
+	public static Part AddPart(Vessel v, string className, Part parent, Vector3 offset, string name = null)
 	{
-		GameObject go = new GameObject(className);
+		GameObject go = new GameObject(name ?? className);
 		go.AddComponent<BoxCollider>().size = Vector3.one;
 		go.transform.parent = v.transform;
 		go.transform.localPosition = offset;

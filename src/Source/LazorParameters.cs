@@ -56,7 +56,7 @@ namespace Brametro
 
 		void Dist(string label, double m)
 		{
-			Util.DistanceFormatted(m, LazorSystem.COLOR_list_identifier, label);
+			Util.DistanceFormatted(m, Color.white, label);
 		}
 
 		static string YesNo(bool b) { return b ? "Yes" : "No"; }

@@ -34,7 +34,7 @@ public class Vessel : MonoBehaviour, ITargetable
 	public int currentStage;
 	public double altitude, verticalSpeed, srfSpeed, horizontalSrfSpeed, geeForce, atmDensity, staticPressure;
 	public double externalTemperature, temperature;
-	public double latitude, longitude, terrainAltitude, missionTime, launchTime;
+	public double terrainAltitude, missionTime, launchTime;
 	public float heightFromTerrain;
 	public Vector3d srf_velocity, obt_velocity, acceleration;
 	public Vector3 angularVelocity, angularMomentum;
@@ -43,6 +43,8 @@ public class Vessel : MonoBehaviour, ITargetable
 	public PatchedConicSolver patchedConicSolver = new PatchedConicSolver();
 
 	public Vector3d CoM { get { return transform.position; } }
+	public double latitude { get { return mainBody.GetLatitude(CoM); } }
+	public double longitude { get { return mainBody.GetLongitude(CoM); } }
 	public Vector3d upAxis { get { return (CoM - mainBody.position).normalized; } }
 	public Transform ReferenceTransform { get { return rootPart != null ? rootPart.transform : transform; } }
 

@@ -137,6 +137,7 @@ namespace UnityEngine
 		internal static void DoLabel(string t) { GUILayout.Elem(); if (!string.IsNullOrEmpty(t)) UserInput.Add(t); }
 		internal static void DoBox(string t) { Rec("|" + t + "|"); }
 		internal static bool DoButton(string t) { Rec("[" + t + "]"); return UserInput.Hit(t); }
+		internal static bool DoRepeat(string t) { Rec("[" + t + "]"); return UserInput.RepeatHit(t); }
 		internal static bool DoToggle(bool v, string t)
 		{
 			if (UserInput.Hit(t)) { v = !v; changed = true; }
@@ -173,8 +174,8 @@ namespace UnityEngine
 		public static void Box(Rect r, string text, GUIStyle style) { DoBox(text); }
 		public static bool Button(Rect r, string text) { return DoButton(text); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return DoButton(text); }
-		public static bool RepeatButton(Rect r, string text) { return DoButton(text); }
-		public static bool RepeatButton(Rect r, string text, GUIStyle style) { return DoButton(text); }
+		public static bool RepeatButton(Rect r, string text) { return DoRepeat(text); }
+		public static bool RepeatButton(Rect r, string text, GUIStyle style) { return DoRepeat(text); }
 		public static bool Toggle(Rect r, bool value, string text) { return DoToggle(value, text); }
 		public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return DoToggle(value, text); }
 		public static string TextField(Rect r, string text) { return DoField(text, 0); }
@@ -211,8 +212,8 @@ namespace UnityEngine
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.DoBox(text); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.DoButton(text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(text); }
-		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return GUI.DoButton(text); }
-		public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(text); }
+		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return GUI.DoRepeat(text); }
+		public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoRepeat(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.DoToggle(value, text); }
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoToggle(value, text); }
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.DoField(text, 0); }

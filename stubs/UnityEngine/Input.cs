@@ -124,7 +124,7 @@ namespace UnityEngine
 		{
 			foreach (Req r in active)
 				Console.WriteLine(r.type ? "[UserInput] no text field shows: " + r.shown : "[UserInput] nothing to click: " + r.text);
-			active.Clear(); down.Clear(); up.Clear(); mDown.Clear(); mUp.Clear(); wheel = 0f;
+			active.Clear(); pressed.Clear(); down.Clear(); up.Clear(); mDown.Clear(); mUp.Clear(); wheel = 0f;
 			Event.current = new Event { mousePosition = new Vector2(mouse.x, Screen.height - mouse.y) };
 		}
 
@@ -135,6 +135,17 @@ namespace UnityEngine
 		internal static bool Hit(string text)
 		{
 			return Match(clicks, text ?? "", false) != null;
+		}
+
+		// A held RepeatButton is true in both passes of the frame it is clicked, as Unity's is while held.
+		static HashSet<string> pressed = new HashSet<string>();
+		internal static bool RepeatHit(string text)
+		{
+			text = text ?? "";
+			if (!repaint) { bool hit = Hit(text); if (hit) pressed.Add(text + "#" + clicks[text]); return hit; }
+			int n;
+			clicks[text] = n = (clicks.TryGetValue(text, out n) ? n : 0) + 1;
+			return pressed.Contains(text + "#" + n);
 		}
 
 		internal static string Typed(string shown)
