@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The example's flight scene, under a fresh KSP root with the plug-in's PluginData copied in.
+static class Host
+{
+	public static string Root;
+
+	public static void Start()
+	{
+		Root = Path.Combine(Path.GetTempPath(), "lazor-" + Guid.NewGuid().ToString("N")) + "/";
+		string data = "GameData/Brametro/Plugins/PluginData/Brametro/";
+		Directory.CreateDirectory(Root + data);
+		string repo = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(repo, data))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+		File.Copy(Path.Combine(repo, data, "ramp_grayscale.png"), Root + data + "ramp_grayscale.png");
+		KSPUtil.ApplicationRootPath = Root;
+		Scene.Build();
+		Player.Frame();
+	}
+
+	// User or host actions as the example takes them, one frame each.
+	public static void Act(params string[] actions)
+	{
+		foreach (string a in actions) Scene.Act(a);
+	}
+
+	public static bool Shows(string line) { return UserInput.Lines.Contains(line); }
+
+	// The line drawn after the first one equal to label.
+	public static string After(string label) { return UserInput.Lines.SkipWhile(l => l != label).Skip(1).FirstOrDefault(); }
+
+	public static string PluginFile(string name) { return Root + "GameData/Brametro/Plugins/PluginData/Brametro/" + name; }
+}
