@@ -15,13 +15,14 @@ static class Scene
 	public static PartRoboticArmBuran Arm;
 	public static Camera FlightCamera, MapCamera;
 
-	// Kerbin sits at the origin with its axis along +Y: at latitude 0, longitude 0 the local up is +X, north +Y, east -Z.
+	// Kerbin sits at the origin with its axis along +Y: at latitude 0, longitude 0 the local up is +X, north +Y, east +Z.
 	public static void Build()
 	{
 		Player.Reset();
 		UserInput.Reset();
 		MapView.MapIsEnabled = false;
 		FlightInputHandler.state = new FlightCtrlState();
+		FlightInputHandler.fetch.precisionMode = false;
 		GameEvents.onVesselChange = new EventData<Vessel>();
 		GameEvents.onVesselDestroy = new EventData<Vessel>();
 		GameEvents.onCrewKilled = new EventData<EventReport>();
@@ -48,6 +49,9 @@ static class Scene
 
 		Craft = NewVessel("Lazor Carrier", pos, level);
 		Craft.currentStage = 1;
+		// The orbit KSP works out from the craft's state (601 km from Kerbin's centre, 201.4 m/s level): at its apoapsis.
+		Craft.orbit.ApA = 1000; Craft.orbit.PeA = -597918; Craft.orbit.timeToPe = 276.8; Craft.orbit.period = 553.6;
+		Craft.orbit.eccentricity = 0.9931; Craft.orbit.inclination = 29.77; Craft.orbit.meanAnomaly = Craft.orbit.eccentricAnomaly = Math.PI; Craft.orbit.trueAnomaly = 180;
 		System = (LazorSystem)AddPart(Craft, "LazorSystem", null, Vector3.zero);
 		System.protoModuleCrew.Add(new ProtoCrewMember("Jebediah Kerman"));
 		System.CrewCapacity = 1;
@@ -68,13 +72,14 @@ static class Scene
 		Transform t = Child(Child(Child(Arm.transform, "model"), "Buran"), "arm_base");
 		foreach (string n in new string[] { "Arm_base_rotate", "arm_shoulder", "Arm_shoulder_long", "arm_elbow_long", "Arm_whist", "Arm_whist_rotate", "Arm_camera" })
 			t = Child(t, n);
-		Turret = AddPart(Craft, "Part", Tank, new Vector3(0, -4, 1), "Lazor Turret");
+		Turret = AddPart(Craft, "Part", Tank, new Vector3(0, -4, 2), "Lazor Turret");
 		Turret.AddModule("LazorControlT1");
 		Turret.AddModule("LazorTriggerContinous");
 		Missile = AddPart(Craft, "Part", Tank, new Vector3(0, -4, -1), "Lazor Missile");
 		Missile.gameObject.AddComponent<Rigidbody>();
 		Missile.AddModule("LazorControlT2");
 		Missile.AddModule("LazorWarhead");
+		Resource(Missile, "LiquidFuel", 40);
 
 		Probe = NewVessel("Target Probe", pos + new Vector3(0, 300, 0), level);
 		AddPart(Probe, "Part", null, Vector3.zero);
@@ -118,7 +123,7 @@ static class Scene
 		v.altitude = v.heightFromTerrain = (float)Kerbin.GetAltitude(position);
 		v.srfSpeed = 100;
 		v.srf_velocity = v.transform.up * 100f;
-		v.orbit.vel = v.srf_velocity + Kerbin.getRFrmVel(position);
+		v.obt_velocity = v.orbit.vel = v.srf_velocity + Kerbin.getRFrmVel(position);
 		v.orbit.referenceBody = Kerbin;
 		v.atmDensity = Kerbin.GetDensity(Kerbin.GetPressure(v.altitude));
 		v.staticPressure = Kerbin.GetPressure(v.altitude);
@@ -170,8 +175,8 @@ static class Scene
 		string arg = a.Length > 1 ? a[1] : "";
 		if (int.TryParse(action, out n)) { for (int i = 1; i < n; i++) Player.Frame(); }
 		else if (a[0] == "click") { string[] c = arg.Split('#'); UserInput.Click(c[0], c.Length > 1 ? int.Parse(c[1]) : 1); }
-		else if (a[0] == "repeat") { int k = arg.LastIndexOf(':'); for (int i = 1; i < int.Parse(arg.Substring(k + 1)); i++) { UserInput.Click(arg.Substring(0, k)); Player.Frame(); } UserInput.Click(arg.Substring(0, k)); }
-		else if (a[0] == "type") { string[] c = arg.Split('='); UserInput.Type(c[0], c[1]); }
+		else if (a[0] == "repeat") { int k = arg.LastIndexOf(':'); string[] c = arg.Substring(0, k).Split('#'); int nth = c.Length > 1 ? int.Parse(c[1]) : 1; for (int i = 1; i < int.Parse(arg.Substring(k + 1)); i++) { UserInput.Click(c[0], nth); Player.Frame(); } UserInput.Click(c[0], nth); }
+		else if (a[0] == "type") { string[] c = arg.Split('='), f = c[0].Split('#'); UserInput.Type(f[0], c[1], f.Length > 1 ? int.Parse(f[1]) : 1); }
 		else if (a[0] == "hold") UserInput.Hold((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 		else if (a[0] == "release") UserInput.Release((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 		else if (a[0] == "mouse") { string[] c = arg.Split(','); UserInput.MouseAt(float.Parse(c[0]), float.Parse(c[1])); }
@@ -179,10 +184,13 @@ static class Scene
 		else if (a[0] == "unpress") UserInput.MouseButton(int.Parse(arg), false);
 		else if (a[0] == "wheel") UserInput.Wheel(float.Parse(arg));
 		else if (a[0] == "pitch") Pitch(float.Parse(arg));
-		else if (a[0] == "stage") { Craft.currentStage--; Missile.isConnected = false; }
+		else if (a[0] == "stage") { Craft.currentStage--; Missile.isConnected = false; Craft.parts.Remove(Missile); Tank.children.Remove(Missile); }
 		else if (a[0] == "altitude") Craft.altitude = double.Parse(arg);
 		else if (a[0] == "situation") Craft.situation = (Vessel.Situations)Enum.Parse(typeof(Vessel.Situations), arg);
+		else if (a[0] == "precision") FlightInputHandler.fetch.precisionMode = !FlightInputHandler.fetch.precisionMode;
+		else if (a[0] == "charge") Tank.Resources["ElectricCharge"].amount = double.Parse(arg);
 		else if (a[0] == "soi") Craft.mainBody = FlightGlobals.Bodies.Find(b => b.name == arg);
+		else if (a[0] == "pe") Craft.orbit.PeA = double.Parse(arg);
 		else throw new ArgumentException("unknown action: " + action);
 		Player.Frame();
 	}

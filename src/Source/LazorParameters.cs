@@ -150,7 +150,7 @@ namespace Brametro
 		public void CB_RotationPeriod() { Row("Rotation Period: ", TimeFormatted(cb.rotationPeriod)); }
 		public void CB_IsRotatingInverse() { Row("Inverse Rotation: ", YesNo(cb.inverseRotation)); }
 		public void CB_OrbitPeriod() { Row("Orbit Period: ", TimeFormatted(cb.orbit.period)); }
-		public void CB_OrbitVelocity() { Row("Orbit Speed: ", cb.orbit.orbitalSpeed.ToString("F1") + " m/s"); }
+		public void CB_OrbitVelocity() { Row("Orbit Speed: ", cb.orbit.GetVel().magnitude.ToString("F1") + " m/s"); }
 		public void CB_OrbitEccentricity() { Row("Eccentricity: ", cb.orbit.eccentricity.ToString("F4")); }
 		public void CB_OrbitInclination() { Row("Inclination: ", cb.orbit.inclination.ToString("F2") + "°"); }
 		public void CB_MeanAnomaly() { Row("Mean Anomaly: ", (cb.orbit.meanAnomaly * Mathf.Rad2Deg).ToString("F2") + "°"); }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Body frame: the rotation axis (north) is transform.up; longitude 0 lies along transform.right and grows eastward,
-// toward -transform.forward, which is where the surface moves (angularVelocity = up * 2π / rotationPeriod).
+// toward transform.forward (KSP's axes), which is where the surface moves (angularVelocity = -up * 2π / rotationPeriod).
 public class CelestialBody : MonoBehaviour, ITargetable
 {
 	public string bodyName, theName;
@@ -20,7 +20,7 @@ public class CelestialBody : MonoBehaviour, ITargetable
 	public List<CelestialBody> orbitingBodies = new List<CelestialBody>();
 
 	public Vector3d position { get { return transform.position; } }
-	public Vector3d angularVelocity { get { return rotates ? (Vector3d)transform.up * (2 * Math.PI / rotationPeriod) : new Vector3d(0, 0, 0); } }
+	public Vector3d angularVelocity { get { return rotates ? (Vector3d)transform.up * (-2 * Math.PI / rotationPeriod) : new Vector3d(0, 0, 0); } }
 	public Vector3d zUpAngularVelocity { get { Vector3d w = angularVelocity; return new Vector3d(w.x, w.z, w.y); } }
 
 	void Awake() { if (!FlightGlobals.Bodies.Contains(this)) FlightGlobals.Bodies.Add(this); }
@@ -44,7 +44,7 @@ public class CelestialBody : MonoBehaviour, ITargetable
 	public double GetLongitude(Vector3d pos)
 	{
 		Vector3d l = Rotate(pos - position, -1);
-		return Math.Atan2(-l.z, l.x) * 180 / Math.PI;
+		return Math.Atan2(l.z, l.x) * 180 / Math.PI;
 	}
 
 	public double GetAltitude(Vector3d pos) { return (pos - position).magnitude - Radius; }
@@ -52,7 +52,7 @@ public class CelestialBody : MonoBehaviour, ITargetable
 	public Vector3d GetSurfaceNVector(double lat, double lon)
 	{
 		double a = lat * Math.PI / 180, b = lon * Math.PI / 180;
-		return Rotate(new Vector3d(Math.Cos(a) * Math.Cos(b), Math.Sin(a), -Math.Cos(a) * Math.Sin(b)), 1);
+		return Rotate(new Vector3d(Math.Cos(a) * Math.Cos(b), Math.Sin(a), Math.Cos(a) * Math.Sin(b)), 1);
 	}
 
 	public Vector3d GetWorldSurfacePosition(double lat, double lon, double alt)

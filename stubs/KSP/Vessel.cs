@@ -1,7 +1,8 @@
 // Stand-in for KSP: Vessel, Orbit, ITargetable, maneuver nodes. Not the real game: plain data set by the host (the
 // example program / tests), no flight simulation. Host behaviour: a vessel lists itself in FlightGlobals.Vessels when
 // it wakes and leaves it when destroyed; each fixed update it hands its ctrlState (the user's
-// FlightInputHandler.state when it is the active vessel) to OnFlyByWire; Die() kills its crew, fires
+// FlightInputHandler.state when it is the active vessel) to OnFlyByWire, and the active one's shows on the
+// FlightUIController gauges; Die() kills its crew, fires
 // GameEvents.onVesselDestroy and destroys it with its parts.
 using System;
 using System.Collections.Generic;
@@ -73,6 +74,7 @@ public class Vessel : MonoBehaviour, ITargetable
 		ctrlState = new FlightCtrlState();
 		if (this == FlightGlobals.ActiveVessel) ctrlState.CopyFrom(FlightInputHandler.state);
 		if (OnFlyByWire != null) OnFlyByWire(ctrlState);
+		if (this == FlightGlobals.ActiveVessel) { FlightUIController.fetch.stgYaw.Value = ctrlState.yaw; FlightUIController.fetch.stgPitch.Value = ctrlState.pitch; FlightUIController.fetch.stgRoll.Value = ctrlState.roll; }
 	}
 
 	public void Die() { Die(true); }
@@ -97,7 +99,7 @@ public class Vessel : MonoBehaviour, ITargetable
 public class Orbit
 {
 	public double ApA, PeA, ApR, PeR, timeToAp, timeToPe, period, eccentricity, inclination;
-	public double meanAnomaly, eccentricAnomaly, trueAnomaly, semiMajorAxis, altitude, orbitalSpeed;
+	public double meanAnomaly, eccentricAnomaly, trueAnomaly, semiMajorAxis, altitude;
 	public Vector3d vel, pos;
 	public CelestialBody referenceBody;
 

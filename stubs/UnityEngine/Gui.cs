@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (IMGUI): it records what is drawn as text (UserInput.Lines) and takes
-// scripted input (UserInput.Click/Type); it draws no pixels. Layout options and styles are held, not applied.
+// scripted input (UserInput.Click/Type; typing into a slider drags it there); it draws no pixels. Layout options and styles are held, not applied.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -158,7 +158,13 @@ namespace UnityEngine
 			Rec(string.Join(" ", items.Select((s, i) => i == sel ? "*" + s + "*" : "(" + s + ")")));
 			return sel;
 		}
-		internal static float DoSlider(float v) { Rec("<-- " + v.ToString("F2", CultureInfo.InvariantCulture) + " -->"); return v; }
+		internal static float DoSlider(float v)
+		{
+			string s = "<-- " + v.ToString("F2", CultureInfo.InvariantCulture) + " -->", t = UserInput.Typed(s);	// the user drags it to the value typed
+			if (t != s) { changed = true; v = float.Parse(t, CultureInfo.InvariantCulture); }
+			Rec(s);
+			return v;
+		}
 		internal static Rect DoWindow(int id, Rect r, WindowFunction func, string title)
 		{
 			Rec("== " + title + " ==");

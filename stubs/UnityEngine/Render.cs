@@ -56,8 +56,8 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z)); }
 		public Ray ScreenPointToRay(Vector3 s)
 		{
-			Vector3 p = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
-			return new Ray(p, (p - transform.position).normalized);
+			Vector3 d = transform.rotation * new Vector3((s.x / pixelWidth - 0.5f) * 2 * TanHalf * aspect, (s.y / pixelHeight - 0.5f) * 2 * TanHalf, 1);
+			return new Ray(transform.position + d * nearClipPlane, d);	// the direction from the camera's frame, exact far from the origin
 		}
 	}
 

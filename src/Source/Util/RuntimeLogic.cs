@@ -11,11 +11,11 @@ namespace Brametro
 		void Awake()
 		{
 			Instance = this;
+			Events.Reset();	// before the tabs subscribe
 		}
 
 		void Start()
 		{
-			Events.Reset();
 			if (FlightGlobals.ActiveVessel != null) lastVesselName = FlightGlobals.ActiveVessel.vesselName;
 			GameEvents.onVesselChange.Add(OnVesselChange);
 			GameEvents.onVesselDestroy.Add(OnVesselDestroy);
