@@ -5,25 +5,6 @@ using Xunit;
 
 public class AchievementsTests
 {
-	static string Logged(params string[] actions)
-	{
-		TextWriter was = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try { Host.Act(actions); } finally { Console.SetOut(was); }
-		return w.ToString();
-	}
-
-	// The next start of the flight scene on the same KSP root (the plug-in's files stay).
-	static string Restart()
-	{
-		TextWriter was = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try { Scene.Build(); Player.Frame(); Host.Act("click:Achievements"); } finally { Console.SetOut(was); }
-		return w.ToString();
-	}
-
 	[Fact]
 	public void ReachingSpaceCompletesAchievement()
 	{
@@ -31,15 +12,15 @@ public class AchievementsTests
 		Host.Act("click:Achievements");
 		Assert.Equal("0 / 10", Host.After("Completed: "));
 		foreach (string body in new[] { "[Sun (0/3)]", "[Kerbin (0/4)]", "[Mun (0/3)]" }) Assert.True(Host.Shows(body), body);
-		string log = Logged("altitude:70000");
+		string log = Host.Logged("altitude:70000");
 		Assert.DoesNotContain("Achievement completed", log);
-		log = Logged("altitude:70001");
+		log = Host.Logged("altitude:70001");
 		Assert.Contains("Achievement completed: Reached space with the vessel Lazor Carrier]", log);
 		Assert.Contains("[Sound] Brametro/Sounds/achievement", log);
 		Assert.Equal("1 / 10", Host.After("Completed: "));
 		Assert.True(Host.Shows("[Kerbin (1/4)]"));
 		Assert.StartsWith("Kerbin#5#", File.ReadAllText(Host.PluginFile("achievements.txt")));
-		Assert.DoesNotContain("Achievement completed", Logged("altitude:60000", "altitude:80000"));	// once only
+		Assert.DoesNotContain("Achievement completed", Host.Logged("altitude:60000", "altitude:80000"));	// once only
 	}
 
 	[Fact]
@@ -53,7 +34,7 @@ public class AchievementsTests
 		Assert.True(Host.Shows("   Return (progress)"));
 		Host.Act("situation:FLYING", "soi:Kerbin");
 		Assert.True(Host.Shows("[Mun (1/3)]"));	// not back on the ground yet
-		string log = Logged("situation:LANDED");
+		string log = Host.Logged("situation:LANDED");
 		Assert.Contains("Achievement completed: Returned from Mun with the vessel Lazor Carrier]", log);
 		Assert.True(Host.Shows("[Mun (2/3)]"));
 		Assert.False(Host.Shows("   Return (progress)"));
@@ -78,7 +59,7 @@ public class AchievementsTests
 		Assert.Equal("1", Host.After("Vessels Destroyed:"));
 		Assert.Equal("1#1", File.ReadAllText(Host.PluginFile("counters.txt")).Trim());
 
-		Restart();
+		Host.Logged(() => { Host.Restart(); Host.Act("click:Achievements"); });
 		Assert.Equal("1 / 10", Host.After("Completed: "));
 		Assert.True(Host.Shows("[Kerbin (1/4)]"));
 		Assert.Equal("1", Host.After("Kerbals Killed:"));
@@ -88,7 +69,7 @@ public class AchievementsTests
 		Assert.Equal("2", Host.After("Vessels Destroyed:"));
 
 		File.WriteAllText(Host.PluginFile("achievements.txt"), "Kerbin#5#not a date#0#X\n");
-		string log = Restart();
+		string log = Host.Logged(() => { Host.Restart(); Host.Act("click:Achievements"); });
 		Assert.Contains("[LAZOR] System.FormatException", log);
 		Assert.True(Host.Shows("== Achievements =="));
 		Assert.Equal("0 / 10", Host.After("Completed: "));

@@ -68,8 +68,7 @@ public class GuidedFlightTests
 		Host.Act("click:Subsystems (1)", "click:", "click:Advanced Controller Options", "type:3.000000=4", "click:Reinitialize", "click:Save");
 		Assert.StartsWith("Plane roll (manual)#4#", File.ReadAllLines(Host.PluginFile("config.txt"))[0]);
 		LazorGlobals.GLOBALCONFIG_pid_plane_roll_manual = PIDclamp.Parse(defaults);
-		Scene.Build();
-		Player.Frame();
+		Host.Restart();
 		Host.Act("click:Subsystems (1)", "click:", "click:Advanced Controller Options");
 		Assert.Equal("<4.000000>", Host.After("Plane roll (manual)"));
 		LazorGlobals.GLOBALCONFIG_pid_plane_roll_manual = PIDclamp.Parse(defaults);

@@ -20,8 +20,7 @@ static class Host
 		while (!Directory.Exists(Path.Combine(repo, data))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
 		File.Copy(Path.Combine(repo, data, "ramp_grayscale.png"), Root + data + "ramp_grayscale.png");
 		KSPUtil.ApplicationRootPath = Root;
-		Scene.Build();
-		Player.Frame();
+		Restart();
 	}
 
 	// User or host actions as the example takes them, one frame each.
@@ -29,6 +28,25 @@ static class Host
 	{
 		foreach (string a in actions) Scene.Act(a);
 	}
+
+	// The next start of the flight scene on the same KSP root (the plug-in's files stay).
+	public static void Restart()
+	{
+		Scene.Build();
+		Player.Frame();
+	}
+
+	// What the program printed while the actions ran.
+	public static string Logged(Action run)
+	{
+		TextWriter was = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try { run(); } finally { Console.SetOut(was); }
+		return w.ToString();
+	}
+
+	public static string Logged(params string[] actions) { return Logged(() => Act(actions)); }
 
 	public static bool Shows(string line) { return UserInput.Lines.Contains(line); }
 

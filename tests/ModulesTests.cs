@@ -7,15 +7,6 @@ using Xunit;
 
 public class ModulesTests
 {
-	static string Logged(params string[] actions)
-	{
-		TextWriter was = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try { Host.Act(actions); } finally { Console.SetOut(was); }
-		return w.ToString();
-	}
-
 	static void TargetProbe() { Host.Act("click:Targets (6)", "click:Target Probe", "click:Target", "click:Targets (6)"); }
 
 	[Fact]
@@ -53,9 +44,9 @@ public class ModulesTests
 		Host.Act("type:50=20", "type:20=abc");
 		Assert.Equal("<20>", Host.After("Range: "));	// not a number: unchanged
 		TargetProbe();
-		string log = Logged("stage", "3");
+		string log = Host.Logged("stage", "3");
 		Assert.DoesNotContain("DETONATE", log);	// 30 m away, outside 20 m
-		log = Logged("type:20=40", "2");
+		log = Host.Logged("type:20=40", "2");
 		Assert.Contains("DETONATE 30", log);
 		Assert.Contains("[Part] Lazor Missile exploded", log);
 		Assert.True(Scene.Missile == null);

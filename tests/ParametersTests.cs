@@ -46,12 +46,7 @@ public class ParametersTests
 		Scene.System.RequestEnergyDelta(5000);	// one fixed step of 0.02 s
 		Host.Act("1");
 		Assert.Equal("900.0 / 1000.0", Host.After("ElectricCharge: "));
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { Host.Act("stage", "1"); }
-		finally { Console.SetOut(console); }
-		Assert.Contains("[Brametro.Events: Stage change on vessel Lazor Carrier]", log.ToString());
+		Assert.Contains("[Brametro.Events: Stage change on vessel Lazor Carrier]", Host.Logged("stage", "1"));
 		Assert.Equal("0", Host.After("Stage: "));
 		Assert.Equal("7.00 t", Host.After("Mass: "));
 		Assert.Equal("360.0 / 360.0", Host.After("LiquidFuel: "));

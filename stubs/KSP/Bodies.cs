@@ -12,16 +12,15 @@ public class CelestialBody : MonoBehaviour, ITargetable
 	public string bodyName, theName;
 	public double Radius, Mass, gravParameter, GeeASL;
 	public bool atmosphere, atmosphereContainsOxygen, ocean, tidallyLocked, rotates, inverseRotation;
-	public float maxAtmosphereAltitude, atmosphereMultiplier = 1f;
+	public float maxAtmosphereAltitude;
 	public double staticPressureASL, atmosphereScaleHeight = 5, atmosphericTemperature = 15;
-	public double rotationPeriod, rotationAngle, sphereOfInfluence = double.PositiveInfinity;
+	public double rotationPeriod;
 	public Orbit orbit = new Orbit();
 	public CelestialBody referenceBody;
 	public List<CelestialBody> orbitingBodies = new List<CelestialBody>();
 
 	public Vector3d position { get { return transform.position; } }
 	public Vector3d angularVelocity { get { return rotates ? (Vector3d)transform.up * (-2 * Math.PI / rotationPeriod) : new Vector3d(0, 0, 0); } }
-	public Vector3d zUpAngularVelocity { get { Vector3d w = angularVelocity; return new Vector3d(w.x, w.z, w.y); } }
 
 	void Awake() { if (!FlightGlobals.Bodies.Contains(this)) FlightGlobals.Bodies.Add(this); }
 	void OnDestroy() { FlightGlobals.Bodies.Remove(this); }
@@ -63,18 +62,12 @@ public class CelestialBody : MonoBehaviour, ITargetable
 	// Velocity of the rotating frame at pos.
 	public Vector3d getRFrmVel(Vector3d pos) { return Vector3d.Cross(angularVelocity, pos - position); }
 
-	public double TerrainAltitude(double lat, double lon) { return 0; }
 	public double GetPressure(double alt) { return atmosphere ? staticPressureASL * Math.Exp(-alt / (atmosphereScaleHeight * 1000)) : 0; }
 	public double GetDensity(double pressure) { return 1.2230948554874 * pressure; }
 	// Sea-level temperature (°C) less the standard lapse rate.
 	public double GetTemperature(double alt) { return atmosphericTemperature - 0.0065 * alt; }
 
 	public Vector3 GetObtVelocity() { return orbit != null ? orbit.GetVel() : new Vector3d(0, 0, 0); }
-	public Vector3 GetSrfVelocity() { return new Vector3(0, 0, 0); }
-	public string GetName() { return name; }
-	public Transform GetTransform() { return transform; }
-	public Orbit GetOrbit() { return orbit; }
-	public Vessel GetVessel() { return null; }
 }
 
 public class PQS
@@ -99,8 +92,6 @@ public class Planetarium
 	public static Planetarium fetch = new Planetarium();
 	public static Vector3d up = new Vector3d(0, 1, 0);
 	public CelestialBody Sun, Home;
-
-	public static double GetUniversalTime() { return Time.time; }
 }
 
 public class PlanetariumCamera : MonoBehaviour
@@ -112,9 +103,7 @@ public class PlanetariumCamera : MonoBehaviour
 public class MapView
 {
 	public static bool MapIsEnabled;
-	public static PlanetariumCamera MapCamera { get { return PlanetariumCamera.fetch; } }
 	public static void EnterMapView() { MapIsEnabled = true; }
-	public static void ExitMapView() { MapIsEnabled = false; }
 }
 
 // Scaled space is local space divided by ScaleFactor, around the same origin.
@@ -122,8 +111,6 @@ public class ScaledSpace
 {
 	public static ScaledSpace Instance = new ScaledSpace();
 	public static float ScaleFactor = 6000f;
-	public static float InverseScaleFactor { get { return 1f / ScaleFactor; } }
-	public static Transform SceneTransform;
 	public List<Transform> scaledSpaceTransforms = new List<Transform>();
 
 	public static Vector3d LocalToScaledSpace(Vector3d localSpace) { return localSpace * (1.0 / ScaleFactor); }

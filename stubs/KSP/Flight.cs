@@ -6,12 +6,9 @@ using UnityEngine;
 
 public class FlightGlobals
 {
-	public static FlightGlobals fetch = new FlightGlobals();
 	public static List<Vessel> Vessels = new List<Vessel>();
 	public static List<CelestialBody> Bodies = new List<CelestialBody>();
 	public static Vessel ActiveVessel;
-
-	public static CelestialBody currentMainBody { get { return ActiveVessel != null ? ActiveVessel.mainBody : null; } }
 
 	public static void SetActiveVessel(Vessel v)
 	{
@@ -20,26 +17,17 @@ public class FlightGlobals
 	}
 
 	public static float getExternalTemperature(float altitude, CelestialBody body) { return (float)body.GetTemperature(altitude); }
-	public static double getStaticPressure(double altitude, CelestialBody body) { return body.GetPressure(altitude); }
 	public static double getAtmDensity(double pressure) { return 1.2230948554874 * pressure; }
-
-	// Gravity (m/s²) of the current main body at pos.
-	public static Vector3d getGeeForceAtPosition(Vector3d pos)
-	{
-		Vector3d r = pos - currentMainBody.position;
-		return r.normalized * (-currentMainBody.gravParameter / (r.magnitude * r.magnitude));
-	}
 }
 
 public class FlightCtrlState
 {
-	public float pitch, yaw, roll, X, Y, Z, mainThrottle, wheelSteer, wheelThrottle;
-	public bool killRot;
+	public float pitch, yaw, roll, X, Y, Z, mainThrottle;
 
 	public void CopyFrom(FlightCtrlState st)
 	{
 		pitch = st.pitch; yaw = st.yaw; roll = st.roll; X = st.X; Y = st.Y; Z = st.Z;
-		mainThrottle = st.mainThrottle; wheelSteer = st.wheelSteer; wheelThrottle = st.wheelThrottle; killRot = st.killRot;
+		mainThrottle = st.mainThrottle;
 	}
 }
 
@@ -59,7 +47,7 @@ public class FlightUIController
 
 public class KeyBinding
 {
-	public KeyCode primary, secondary = KeyCode.None;
+	public KeyCode primary;
 	public KeyBinding(KeyCode primary) { this.primary = primary; }
 }
 
@@ -72,31 +60,26 @@ public class GameSettings
 	public static KeyBinding TRANSLATE_LEFT = new KeyBinding(KeyCode.J), TRANSLATE_RIGHT = new KeyBinding(KeyCode.L);
 	public static KeyBinding TRANSLATE_UP = new KeyBinding(KeyCode.I), TRANSLATE_DOWN = new KeyBinding(KeyCode.K);
 	public static KeyBinding TRANSLATE_FWD = new KeyBinding(KeyCode.H), TRANSLATE_BACK = new KeyBinding(KeyCode.N);
-	public static KeyBinding PRECISION_CTRL = new KeyBinding(KeyCode.CapsLock);
 }
 
-public enum GameScenes { LOADING, MAINMENU, SPACECENTER, EDITOR, FLIGHT, TRACKSTATION }
+public enum GameScenes { FLIGHT }
 
 public class HighLogic
 {
 	public static GameScenes LoadedScene = GameScenes.FLIGHT;
-	public static bool LoadedSceneIsFlight { get { return LoadedScene == GameScenes.FLIGHT; } }
 }
 
 public class TimeWarp
 {
 	public static float CurrentRate = 1f;
-	public static float fixedDeltaTime { get { return Time.fixedDeltaTime; } }
 }
 
-public enum FlightEvents { LAUNCH, STAGESEPARATION, CRASH, CREW_KILLED, PART_EXPLODED }
+public enum FlightEvents { CREW_KILLED }
 
 public class EventReport
 {
-	public FlightEvents eventType;
-	public Part origin;
 	public string sender;
-	public EventReport(FlightEvents eventType, Part origin, string sender) { this.eventType = eventType; this.origin = origin; this.sender = sender; }
+	public EventReport(FlightEvents eventType, Part origin, string sender) { this.sender = sender; }
 }
 
 public class EventData<T>

@@ -24,34 +24,27 @@ namespace KSP.IO
 
 		public static bool Exists<T>(string file) { try { PathFor<T>(file, false); return true; } catch (IOException) { return false; } }
 		public static byte[] ReadAllBytes<T>(string file) { return System.IO.File.ReadAllBytes(PathFor<T>(file, false)); }
-		public static string ReadAllText<T>(string file) { return System.IO.File.ReadAllText(PathFor<T>(file, false)); }
-		public static void WriteAllText<T>(string data, string file) { System.IO.File.WriteAllText(PathFor<T>(file, true), data); }
-		public static void WriteAllBytes<T>(byte[] data, string file) { System.IO.File.WriteAllBytes(PathFor<T>(file, true), data); }
 	}
 
-	public class TextReader : IDisposable
+	public class TextReader
 	{
 		StreamReader reader;
 		TextReader(string path) { reader = new StreamReader(path); }
 
 		public static TextReader CreateForType<T>(string filename) { return new TextReader(File.PathFor<T>(filename, false)); }
 		public int Peek() { return reader.Peek(); }
-		public int Read() { return reader.Read(); }
 		public string ReadLine() { return reader.ReadLine(); }
-		public string ReadToEnd() { return reader.ReadToEnd(); }
 		public void Close() { reader.Close(); }
 		public void Dispose() { reader.Dispose(); }
 	}
 
-	public class TextWriter : IDisposable
+	public class TextWriter
 	{
 		StreamWriter writer;
 		TextWriter(string path) { writer = new StreamWriter(path); }
 
 		public static TextWriter CreateForType<T>(string filename) { return new TextWriter(File.PathFor<T>(filename, true)); }
-		public void Write(object value) { writer.Write(value); }
 		public void WriteLine(object value) { writer.WriteLine(value); }
-		public void WriteLine() { writer.WriteLine(); }
 		public void Flush() { writer.Flush(); }
 		public void Close() { writer.Close(); }
 		public void Dispose() { writer.Dispose(); }

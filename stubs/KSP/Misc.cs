@@ -8,20 +8,15 @@ using UnityEngine;
 
 public class KSPParseable
 {
-	public enum Type { VALUE, Bool, Int, Float, Double }
+	public enum Type { VALUE, Bool }
 	public string value;
-	public Type type;
 
 	public KSPParseable(object value, Type type)
 	{
 		this.value = Convert.ToString(value, CultureInfo.InvariantCulture);
-		this.type = type;
 	}
 
 	public bool value_bool { get { return bool.Parse(value); } }
-	public int value_int { get { return int.Parse(value, CultureInfo.InvariantCulture); } }
-	public float value_float { get { return float.Parse(value, CultureInfo.InvariantCulture); } }
-	public double value_double { get { return double.Parse(value, CultureInfo.InvariantCulture); } }
 }
 
 public class KSPUtil

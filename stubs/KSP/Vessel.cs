@@ -13,11 +13,6 @@ public delegate void FlightInputCallback(FlightCtrlState st);
 public interface ITargetable
 {
 	Vector3 GetObtVelocity();
-	Vector3 GetSrfVelocity();
-	string GetName();
-	Transform GetTransform();
-	Orbit GetOrbit();
-	Vessel GetVessel();
 }
 
 public class Vessel : MonoBehaviour, ITargetable
@@ -33,9 +28,8 @@ public class Vessel : MonoBehaviour, ITargetable
 	public Situations situation = Situations.FLYING;
 	public bool isEVA;
 	public int currentStage;
-	public double altitude, verticalSpeed, srfSpeed, horizontalSrfSpeed, geeForce, atmDensity, staticPressure;
-	public double externalTemperature, temperature;
-	public double terrainAltitude, missionTime, launchTime;
+	public double altitude, verticalSpeed, srfSpeed, geeForce, atmDensity, staticPressure;
+	public double missionTime;
 	public float heightFromTerrain;
 	public Vector3d srf_velocity, obt_velocity, acceleration;
 	public Vector3 angularVelocity, angularMomentum;
@@ -49,13 +43,7 @@ public class Vessel : MonoBehaviour, ITargetable
 	public Vector3d upAxis { get { return (CoM - mainBody.position).normalized; } }
 	public Transform ReferenceTransform { get { return rootPart != null ? rootPart.transform : transform; } }
 
-	public Vector3 findWorldCenterOfMass() { return CoM; }
 	public Vector3 GetObtVelocity() { return obt_velocity; }
-	public Vector3 GetSrfVelocity() { return srf_velocity; }
-	public string GetName() { return vesselName; }
-	public Transform GetTransform() { return transform; }
-	public Orbit GetOrbit() { return orbit; }
-	public Vessel GetVessel() { return this; }
 
 	public int GetCrewCount() { return GetVesselCrew().Count; }
 
@@ -98,13 +86,12 @@ public class Vessel : MonoBehaviour, ITargetable
 // Plain orbit data set by the host; nothing propagates it.
 public class Orbit
 {
-	public double ApA, PeA, ApR, PeR, timeToAp, timeToPe, period, eccentricity, inclination;
+	public double ApA, PeA, timeToAp, timeToPe, period, eccentricity, inclination;
 	public double meanAnomaly, eccentricAnomaly, trueAnomaly, semiMajorAxis, altitude;
-	public Vector3d vel, pos;
+	public Vector3d vel;
 	public CelestialBody referenceBody;
 
 	public Vector3d GetVel() { return vel; }
-	public Vector3d getRelativePositionAtUT(double UT) { return pos; }
 }
 
 public class PatchedConicSolver
@@ -115,6 +102,5 @@ public class PatchedConicSolver
 public class ManeuverNode
 {
 	public Vector3d DeltaV;
-	public double UT;
 	public Vector3d GetBurnVector(Orbit currentOrbit) { return DeltaV; }
 }

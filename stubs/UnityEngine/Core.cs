@@ -1,7 +1,6 @@
 // Stand-in for Unity: object model, GameObject/Component/Transform, Time and a frame loop (Player). Not the real host.
 // It lets the code run; it does not render.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -17,7 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return _name; } set { _name = value; } }
 		public int GetInstanceID() { return id; }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
@@ -25,22 +23,14 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public static void Destroy(Object o) { if (!ReferenceEquals(o, null)) Player.pending.Add(o); }
-		public static void DestroyImmediate(Object o) { if (!ReferenceEquals(o, null)) Player.DestroyNow(o); }
-		public static void DontDestroyOnLoad(Object o) { }
 
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Player.live.OfType<T>().Where(o => !o.destroyed).ToArray(); }
-		public static Object[] FindObjectsOfType(Type t) { return Player.live.Where(o => t.IsInstanceOfType(o) && !o.destroyed).ToArray(); }
-		public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
 	}
 
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
 		public Transform transform { get; private set; }
-		public bool activeSelf { get; private set; } = true;
-		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -56,10 +46,6 @@ namespace UnityEngine
 			components.Add(c);
 			Player.live.Add(c);
 		}
-
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { activeSelf = value; } }
-		public void SetActive(bool value) { activeSelf = value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		static Dictionary<string, Type> byName = new Dictionary<string, Type>();
@@ -88,23 +74,9 @@ namespace UnityEngine
 		public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>()
-		{
-			var c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (var ch in transform.children)
-			{
-				c = ch.gameObject.GetComponentInChildren<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public class Component : Object
@@ -116,18 +88,12 @@ namespace UnityEngine
 			get { return gameObject == null ? base.name : gameObject.name; }
 			set { if (gameObject == null) base.name = value; else gameObject.name = value; }
 		}
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public class Behaviour : Component
@@ -141,16 +107,7 @@ namespace UnityEngine
 		public static void print(object message) { Console.WriteLine(message); }
 	}
 
-	public static class Debug
-	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
-	}
-
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform _parent;
 		internal List<Transform> children = new List<Transform>();
@@ -176,10 +133,6 @@ namespace UnityEngine
 				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
 			}
 		}
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Transform Find(string path)
 		{
@@ -203,7 +156,6 @@ namespace UnityEngine
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 		public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
@@ -211,10 +163,6 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -233,11 +181,8 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; } = 0.02f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static float time { get; internal set; }
 		public static float fixedTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
 		public static int frameCount { get; internal set; }
 	}
 
@@ -264,7 +209,7 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { MonoBehaviour.print("Exception in " + t.Name + "." + name + ": " + e.InnerException); }
 		}
 
-		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
+		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled; }
 
 		static void Each(MonoBehaviour[] all, string name)
 		{
@@ -292,7 +237,7 @@ namespace UnityEngine
 			}
 			Time.frameCount++;
 			Time.time = Time.frameCount * Time.deltaTime;
-			Time.fixedTime = Time.frameCount * Time.fixedDeltaTime;
+			Time.fixedTime = Time.time;
 		}
 
 		internal static void DestroyNow(Object o)
@@ -323,8 +268,6 @@ namespace UnityEngine
 			RenderTexture.active = null;
 			Time.frameCount = 0;
 			Time.time = Time.fixedTime = 0;
-			Time.timeScale = 1f;
-			Time.fixedDeltaTime = 0.02f;
 		}
 	}
 }

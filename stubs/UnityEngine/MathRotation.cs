@@ -1,7 +1,6 @@
 // Stand-in for Unity math (Quaternion, Matrix4x4), not the real host. Left-handed, Euler angles in Z, X, Y order.
 using System;
 using static System.FormattableString;
-using NQ = System.Numerics.Quaternion;
 
 namespace UnityEngine
 {
@@ -25,13 +24,6 @@ namespace UnityEngine
 				(xz - wy) * v.x + (yz + wx) * v.y + (1 - (xx + yy)) * v.z);
 		}
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0 : (float)Math.Acos(d) * 2 * Mathf.Rad2Deg;
-		}
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public Quaternion normalized
 		{
@@ -62,7 +54,6 @@ namespace UnityEngine
 				else { ey = Math.Atan2(-m20, m00); ez = 0; }
 				return new Vector3(Deg360(ex), Deg360(ey), Deg360(ez));
 			}
-			set { this = Euler(value); }
 		}
 		static float Deg360(double rad)
 		{
@@ -106,40 +97,23 @@ namespace UnityEngine
 			return new Quaternion(c.x, c.y, c.z, 1 + d).normalized;
 		}
 
-		static NQ N(Quaternion q) => new NQ(q.x, q.y, q.z, q.w);
-		static Quaternion U(NQ q) => new Quaternion(q.X, q.Y, q.Z, q.W);
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => U(NQ.Slerp(N(a), N(b), Mathf.Clamp01(t)));
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => U(NQ.Lerp(N(a), N(b), Mathf.Clamp01(t)));
 
 		public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
 		public override string ToString() => Invariant($"({x:F1}, {y:F1}, {z:F1}, {w:F1})");
 	}
 
-	// Column-vector convention like Unity (M * v); element [row, column].
+	// Column-vector convention like Unity (M * v).
 	public struct Matrix4x4
 	{
 		System.Numerics.Matrix4x4 n;
 		Matrix4x4(System.Numerics.Matrix4x4 n) { this.n = n; }
 		public static Matrix4x4 identity => new Matrix4x4(System.Numerics.Matrix4x4.Identity);
-		public float this[int row, int column] { get => n[row, column]; set => n[row, column] = value; }
-		public float this[int index] { get => this[index % 4, index / 4]; set => this[index % 4, index / 4] = value; }
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4(a.n * b.n);
-		public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.n == b.n;
-		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => a.n != b.n;
-		public Matrix4x4 inverse { get { System.Numerics.Matrix4x4.Invert(n, out var i); return new Matrix4x4(i); } }
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 r = q * new Vector3(s.x, 0, 0), u = q * new Vector3(0, s.y, 0), f = q * new Vector3(0, 0, s.z);
 			return new Matrix4x4(new System.Numerics.Matrix4x4(r.x, u.x, f.x, pos.x, r.y, u.y, f.y, pos.y, r.z, u.z, f.z, pos.z, 0, 0, 0, 1));
 		}
-		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-			n.M11 * p.x + n.M12 * p.y + n.M13 * p.z + n.M14,
-			n.M21 * p.x + n.M22 * p.y + n.M23 * p.z + n.M24,
-			n.M31 * p.x + n.M32 * p.y + n.M33 * p.z + n.M34);
-		public Vector3 MultiplyPoint(Vector3 p) => MultiplyPoint3x4(p) / (n.M41 * p.x + n.M42 * p.y + n.M43 * p.z + n.M44);
-		public Vector3 MultiplyVector(Vector3 v) => MultiplyPoint3x4(v) - MultiplyPoint3x4(Vector3.zero);
-		public override bool Equals(object o) => o is Matrix4x4 m && n.Equals(m.n);
-		public override int GetHashCode() => n.GetHashCode();
 	}
 }

@@ -20,8 +20,7 @@ namespace Brametro
 
 		public void FeedLGF(string lat, string latSex, string lon, string lonSex, double bearing, double distance)
 		{
-			string d = distance < 1000 ? distance.ToString("f0") + " m" : distance < 1e6 ? (distance / 1e3).ToString("f2") + " km" : (distance / 1e6).ToString("f2") + " Mm";
-			lgfText = "Lat: " + lat + " (" + latSex + ")\nLon: " + lon + " (" + lonSex + ")\nBearing: " + bearing.ToString("f2") + "°\nDistance: " + d;
+			lgfText = "Lat: " + lat + " (" + latSex + ")\nLon: " + lon + " (" + lonSex + ")\nBearing: " + bearing.ToString("f2") + "°\nDistance: " + Util.DistanceText(distance);
 			toggleLGF = true;
 		}
 
