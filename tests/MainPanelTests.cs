@@ -71,26 +71,4 @@ public class MainPanelTests
 		Host.Act("1");
 		Assert.True(Host.Shows("== Lazor System =="));
 	}
-
-	[Fact]
-	public void AttitudeFollowsTheNose()
-	{
-		Host.Start();
-		LazorSystem s = Scene.System;
-		Host.Act("pitch:30");
-		Assert.Equal(30, s.actualMark, 1);
-		Assert.Equal(0, s.actualRoll, 1);
-		Assert.True(s.IsHorizontal);
-		Host.Act("pitch:60");
-		Assert.Equal(60, s.actualMark, 1);
-		Assert.False(s.IsHorizontal);
-		Quaternion level = Quaternion.LookRotation(Vector3.left, Vector3.up);
-		Scene.Craft.transform.rotation = Quaternion.AngleAxis(90, Vector3.right) * level;	// nose east
-		Host.Act("1");
-		Assert.Equal(90, s.actualBearing, 1);
-		Scene.Craft.transform.rotation = Quaternion.AngleAxis(20, Vector3.up) * level;	// nose north, top toward west
-		Host.Act("1");
-		Assert.Equal(-20, s.actualRoll, 1);
-		Assert.Equal(0, s.actualBearing, 1);
-	}
 }

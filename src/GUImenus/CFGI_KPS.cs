@@ -29,7 +29,7 @@ namespace Brametro
 
 		public List<Buttons>		standardButtons	= new List<Buttons>();
 		List<KPSmapLocation>		locations		= new List<KPSmapLocation>();
-		List<KeyValuePair<KPSmapLocation, Action<KPSmapLocation>>>	tasks	= new List<KeyValuePair<KPSmapLocation, Action<KPSmapLocation>>>();
+		List<Action>				tasks			= new List<Action>();
 		bool						edit;
 
 		public CFGI_KPS(LazorSystem system)
@@ -45,12 +45,12 @@ namespace Brametro
 
 		public void StdButtonAdd(KPSmapLocation l)
 		{
-			tasks.Add(new KeyValuePair<KPSmapLocation, Action<KPSmapLocation>>(l, locations.Add));
+			tasks.Add(() => locations.Add(l));
 		}
 
 		public void ExecuteTasks()
 		{
-			foreach(var t in tasks) t.Value(t.Key);
+			foreach(Action t in tasks) t();
 			tasks.Clear();
 		}
 
@@ -69,7 +69,7 @@ namespace Brametro
 		void StdButtonRemove(KPSmapLocation l)
 		{
 			if(GUILayout.Button("Remove"))
-				tasks.Add(new KeyValuePair<KPSmapLocation, Action<KPSmapLocation>>(l, x => locations.Remove(x)));
+				tasks.Add(() => locations.Remove(l));
 		}
 	}
 }

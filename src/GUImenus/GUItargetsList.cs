@@ -35,7 +35,7 @@ namespace Brametro
 		public delegate void Buttons(GUItargetsListItem item);
 
 		public List<GUItargetsListItem>	list	= new List<GUItargetsListItem>();
-		List<KeyValuePair<GUItargetsListItem, Action<GUItargetsListItem>>>	tasks	= new List<KeyValuePair<GUItargetsListItem, Action<GUItargetsListItem>>>();
+		List<Action>					tasks	= new List<Action>();
 
 		public List<GUItargetsListItem> GetByTargetType(TargetType type)
 		{
@@ -56,12 +56,12 @@ namespace Brametro
 
 		public void AddTask(GUItargetsListItem item, Action<GUItargetsListItem> action)
 		{
-			tasks.Add(new KeyValuePair<GUItargetsListItem, Action<GUItargetsListItem>>(item, action));
+			tasks.Add(() => action(item));
 		}
 
 		public void ExecuteTasks()
 		{
-			foreach(var t in tasks) t.Value(t.Key);
+			foreach(Action t in tasks) t();
 			tasks.Clear();
 		}
 	}
