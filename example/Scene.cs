@@ -125,8 +125,8 @@ static class Scene
 		v.srf_velocity = v.transform.up * 100f;
 		v.obt_velocity = v.orbit.vel = v.srf_velocity + Kerbin.getRFrmVel(position);
 		v.orbit.referenceBody = Kerbin;
-		v.atmDensity = Kerbin.GetDensity(Kerbin.GetPressure(v.altitude));
 		v.staticPressure = Kerbin.GetPressure(v.altitude);
+		v.atmDensity = FlightGlobals.getAtmDensity(v.staticPressure);
 		return v;
 	}
 

@@ -63,7 +63,6 @@ public class CelestialBody : MonoBehaviour, ITargetable
 	public Vector3d getRFrmVel(Vector3d pos) { return Vector3d.Cross(angularVelocity, pos - position); }
 
 	public double GetPressure(double alt) { return atmosphere ? staticPressureASL * Math.Exp(-alt / (atmosphereScaleHeight * 1000)) : 0; }
-	public double GetDensity(double pressure) { return 1.2230948554874 * pressure; }
 	// Sea-level temperature (°C) less the standard lapse rate.
 	public double GetTemperature(double alt) { return atmosphericTemperature - 0.0065 * alt; }
 
