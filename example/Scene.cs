@@ -54,7 +54,7 @@ static class Scene
 		Craft.orbit.eccentricity = 0.9931; Craft.orbit.inclination = 29.77; Craft.orbit.meanAnomaly = Craft.orbit.eccentricAnomaly = Math.PI; Craft.orbit.trueAnomaly = 180;
 		System = (LazorSystem)AddPart(Craft, "LazorSystem", null, Vector3.zero);
 		System.protoModuleCrew.Add(new ProtoCrewMember("Jebediah Kerman"));
-		System.CrewCapacity = 1;
+		System.CrewCapacity = 2;
 		Tank = AddPart(Craft, "Part", System, new Vector3(0, -2, 0), "Fuel Tank");
 		Resource(Tank, "LiquidFuel", 360);
 		Resource(Tank, "ElectricCharge", 1000);
@@ -87,6 +87,8 @@ static class Scene
 		Eva.isEVA = true;
 		Part kerbal = AddPart(Eva, "Part", null, Vector3.zero);
 		kerbal.AddModule("KerbalEVA");
+		kerbal.protoModuleCrew.Add(new ProtoCrewMember("Bill Kerman"));
+		kerbal.CrewCapacity = 1;
 		Resource(kerbal, "EVA Propellant", 5);
 
 		FlightGlobals.ActiveVessel = Craft;
@@ -120,7 +122,8 @@ static class Scene
 		v.transform.position = position;
 		v.transform.rotation = rotation;
 		v.mainBody = Kerbin;
-		v.altitude = v.heightFromTerrain = (float)Kerbin.GetAltitude(position);
+		v.altitude = v.orbit.altitude = v.heightFromTerrain = (float)Kerbin.GetAltitude(position);
+		v.angularVelocity = v.angularMomentum = new Vector3(0.01f, 0.01f, 0.01f);	// a craft KSP simulates never reports exactly zero spin
 		v.srfSpeed = 100;
 		v.srf_velocity = v.transform.up * 100f;
 		v.obt_velocity = v.orbit.vel = v.srf_velocity + Kerbin.getRFrmVel(position);
@@ -185,12 +188,13 @@ static class Scene
 		else if (a[0] == "wheel") UserInput.Wheel(float.Parse(arg));
 		else if (a[0] == "pitch") Pitch(float.Parse(arg));
 		else if (a[0] == "stage") { Craft.currentStage--; Missile.isConnected = false; Craft.parts.Remove(Missile); Tank.children.Remove(Missile); }
-		else if (a[0] == "altitude") Craft.altitude = double.Parse(arg);
+		else if (a[0] == "altitude") Craft.altitude = Craft.orbit.altitude = double.Parse(arg);
 		else if (a[0] == "situation") Craft.situation = (Vessel.Situations)Enum.Parse(typeof(Vessel.Situations), arg);
 		else if (a[0] == "precision") FlightInputHandler.fetch.precisionMode = !FlightInputHandler.fetch.precisionMode;
 		else if (a[0] == "charge") Tank.Resources["ElectricCharge"].amount = double.Parse(arg);
 		else if (a[0] == "soi") Craft.mainBody = FlightGlobals.Bodies.Find(b => b.name == arg);
 		else if (a[0] == "pe") Craft.orbit.PeA = double.Parse(arg);
+		else if (a[0] == "node") { string[] c = arg.Split(','); Craft.patchedConicSolver.maneuverNodes.Add(new ManeuverNode { DeltaV = new Vector3d(double.Parse(c[0]), double.Parse(c[1]), double.Parse(c[2])) }); }
 		else throw new ArgumentException("unknown action: " + action);
 		Player.Frame();
 	}
@@ -205,5 +209,7 @@ static class Program
 		foreach (string a in args) Scene.Act(a);
 		Console.WriteLine("---- what the windows drew in the last frame ----");
 		foreach (string l in UserInput.Lines) Console.WriteLine(l);
+		FlightCtrlState s = Scene.Craft.ctrlState;	// what KSP's flight gauges show
+		Console.WriteLine("---- controls of the Lazor Carrier: yaw {0:F2}, pitch {1:F2}, roll {2:F2}, X {3:F2}, Y {4:F2}, Z {5:F2}", s.yaw, s.pitch, s.roll, s.X, s.Y, s.Z);
 	}
 }

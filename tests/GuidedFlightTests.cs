@@ -21,6 +21,10 @@ public class GuidedFlightTests
 		Assert.True(Scene.Tank.Resources["ElectricCharge"].amount < 1000 - 0.1, "ElectricCharge drains");
 		Host.Act("type:90.00=270", "2");
 		Assert.True(Ctrl.roll < -0.5f, "roll left toward west");
+		Host.Act("click:Automatic Pitch", "type:1000=500", "5");	// the craft flies level at 1000 m
+		Assert.True(Ctrl.pitch < -0.1f);
+		Host.Act("type:500=3000", "5");
+		Assert.True(Ctrl.pitch > 0.1f);
 		Host.Act("click:#5", "2");	// the enable toggle, after the dock button and the yaw, roll and pitch toggles
 		Assert.False(Beam(0).isOn);
 	}
@@ -43,7 +47,6 @@ public class GuidedFlightTests
 	public void RocketModesAimTheLazorsAndCommandAttitude()
 	{
 		Host.Start();
-		Scene.Craft.angularVelocity = Scene.Craft.angularMomentum = new Vector3(0.01f, 0.01f, 0.01f);
 		Host.Act("click:Targets (6)", "click:Target Probe", "click:Target", "click:Targets (6)");
 		Host.Act("pitch:90", "click:Subsystems (1)", "click:", "click:Prograde", "2");
 		Assert.False(Scene.System.IsHorizontal);
@@ -58,6 +61,8 @@ public class GuidedFlightTests
 		Assert.Equal(0f, Ctrl.Y);
 		Host.Act("click:Kill Velocity (srf)", "2");
 		Assert.True(Ctrl.Y > 0.5f);
+		Host.Act("node:0,0,-50", "click:Maneuver Node", "2");	// a burn west, the craft's left
+		Assert.True(Ctrl.yaw < -0.5f && Mathf.Abs(Ctrl.pitch) < 0.1f);
 	}
 
 	[Fact]

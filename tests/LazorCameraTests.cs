@@ -17,7 +17,7 @@ public class LazorCameraTests
 		Host.Act("click:On", "repeat:▲:5", "type:<-- 0.00 -->=6", "1");
 		Assert.True(Host.Shows("[x] On") && Host.Shows("<-- 6.00 -->"));
 		PartLazorCam p = Scene.Cam;
-		Assert.Equal(10f, Off(M.aimer.forward, p.transform.forward), 2);	// two GUI passes a frame, 1° each
+		Assert.Equal(5f, Off(M.aimer.forward, p.transform.forward), 2);	// 1° a frame held
 		Assert.True(Off(p.partSphere.forward, -M.aimer.forward) < 0.5f);
 		Assert.True(Off(p.transform.Find("model/CameraChassy").right, Vector3.Cross(M.aimer.forward, p.transform.up)) < 0.5f);
 		Assert.True(Off(p.partRotator.up, M.aimer.up) < 0.5f);
@@ -39,9 +39,9 @@ public class LazorCameraTests
 		Assert.Equal(sphere, Scene.Cam.partSphere.rotation);
 		Assert.Equal(1000, EC);
 
-		Host.Act("click:On", "repeat:▼:30", "1");	// 60° toward the part's tail, 25° into the dead zone
+		Host.Act("click:On", "repeat:▼:60", "1");	// 60° toward the part's tail, 25° into the dead zone
 		Assert.Equal(55f, Dead, 1);
-		Host.Act("repeat:▲:20", "click:Fix", "repeat:▼:30", "1");
+		Host.Act("repeat:▲:40", "click:Fix", "repeat:▼:60", "1");
 		Assert.Equal(55f, Dead, 1);
 		Host.Act("click:On", "10");
 		double ec = EC;

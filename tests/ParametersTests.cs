@@ -13,7 +13,7 @@ public class ParametersTests
 		Assert.Equal("1.00 km", Host.After("Altitude (terrain): "));
 		Assert.Equal("100.0 m/s", Host.After("Surface Speed: "));
 		Assert.Equal("0° 0' 0\" N", Host.After("Lat: "));
-		Assert.Equal("1 / 1", Host.After("Crew: "));
+		Assert.Equal("1 / 2", Host.After("Crew: "));
 		Host.Act("click:Orbit", "click:Physical Parameters", "click:Resources");
 		Assert.Equal("201.4 m/s", Host.After("Orbit Speed: "));
 		Assert.Equal("1.00 km", Host.After("Apoapsis: "));

@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (IMGUI): it records what is drawn as text (UserInput.Lines) and takes
-// scripted input (UserInput.Click/Type; typing into a slider drags it there); it draws no pixels. Layout options and styles are taken and not applied.
+// scripted input (UserInput.Click/Type; typing into a slider drags it there, within its range); it draws no pixels. Layout options and styles are taken and not applied.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -106,10 +106,10 @@ namespace UnityEngine
 			Rec(string.Join(" ", items.Select((s, i) => i == sel ? "*" + s + "*" : "(" + s + ")")));
 			return sel;
 		}
-		internal static float DoSlider(float v)
+		internal static float DoSlider(float v, float left, float right)
 		{
-			string s = "<-- " + v.ToString("F2", CultureInfo.InvariantCulture) + " -->", t = UserInput.Typed(s);	// the user drags it to the value typed
-			if (t != s) v = float.Parse(t, CultureInfo.InvariantCulture);
+			string s = "<-- " + v.ToString("F2", CultureInfo.InvariantCulture) + " -->", t = UserInput.Typed(s);	// the user drags it to the value typed, within its range
+			if (t != s) v = Mathf.Clamp(float.Parse(t, CultureInfo.InvariantCulture), left, right);
 			Rec(s);
 			return v;
 		}
@@ -152,8 +152,8 @@ namespace UnityEngine
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.DoField(text, 0); }
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.DoField(text, maxLength); }
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.DoGrid(selected, texts); }
-		public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] options) { return GUI.DoSlider(value); }
-		public static float HorizontalSlider(float value, float left, float right, GUIStyle slider, GUIStyle thumb, params GUILayoutOption[] options) { return GUI.DoSlider(value); }
+		public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] options) { return GUI.DoSlider(value, left, right); }
+		public static float HorizontalSlider(float value, float left, float right, GUIStyle slider, GUIStyle thumb, params GUILayoutOption[] options) { return GUI.DoSlider(value, left, right); }
 		public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return GUI.DoWindow(id, r, func, text); }
 		public static Rect Window(int id, Rect r, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoWindow(id, r, func, text); }
 

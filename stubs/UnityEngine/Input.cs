@@ -102,12 +102,12 @@ namespace UnityEngine
 			return Match(clicks, text ?? "", false) != null;
 		}
 
-		// A held RepeatButton is true in both passes of the frame it is clicked, as Unity's is while held.
+		// A held RepeatButton is true once in the frame it is clicked, in the Repaint pass, as Unity's is while held.
 		static HashSet<string> pressed = new HashSet<string>();
 		internal static bool RepeatHit(string text)
 		{
 			text = text ?? "";
-			if (!repaint) { bool hit = Hit(text); if (hit) pressed.Add(text + "#" + clicks[text]); return hit; }
+			if (!repaint) { if (Hit(text)) pressed.Add(text + "#" + clicks[text]); return false; }
 			int n;
 			clicks[text] = n = (clicks.TryGetValue(text, out n) ? n : 0) + 1;
 			return pressed.Contains(text + "#" + n);
