@@ -51,7 +51,7 @@ namespace Brametro {
 			float p = kp * (e0);
 			i += e0 * dt;
 			float d = kd * ((e0 - e1) / dt);
-			return p + (ki * i) + d;
+			return m_ControlValue = p + (ki * i) + d;
 		}
 
 		public static implicit operator float(PID v) { return v.m_ControlValue; }
@@ -183,9 +183,10 @@ namespace Brametro {
 		{
 			UnityEngine.GUILayout.Label(title);
 			GUILayout.BeginHorizontal(Util.Space_Compact);
-			kpT = float.Parse(GUILayout.TextField(kpT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
-			kiT = float.Parse(GUILayout.TextField(kiT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
-			kdT = float.Parse(GUILayout.TextField(kdT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
+			float parsed;
+			if (float.TryParse(GUILayout.TextField(kpT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed)) kpT = parsed;
+			if (float.TryParse(GUILayout.TextField(kiT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed)) kiT = parsed;
+			if (float.TryParse(GUILayout.TextField(kdT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed)) kdT = parsed;
 			GUILayout.EndHorizontal();
 			
 			if (GUILayout.Button("Reinitialize"))
@@ -196,23 +197,25 @@ namespace Brametro {
 		{
 			UnityEngine.GUILayout.Label(title);
 			GUILayout.BeginHorizontal(Util.Space_Compact);
-			p = kpT = float.Parse(GUILayout.TextField(kpT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
-			i = kiT = float.Parse(GUILayout.TextField(kiT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
-			d = kdT = float.Parse(GUILayout.TextField(kdT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
+			float parsed;
+			p = kpT = float.TryParse(GUILayout.TextField(kpT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed) ? parsed : kpT;
+			i = kiT = float.TryParse(GUILayout.TextField(kiT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed) ? parsed : kiT;
+			d = kdT = float.TryParse(GUILayout.TextField(kdT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed) ? parsed : kdT;
 			GUILayout.EndHorizontal();
 		}
 
 		public static void DebugGuiPanel(params PIDclamp[] pids)
 		{
 			GUILayout.BeginVertical();
+			float parsed;
 			foreach (PIDclamp pid in pids)
 			{
 				UnityEngine.GUILayout.Label(pid.name);
 				
 				GUILayout.BeginHorizontal(Util.Space_Compact);
-				pid.kpT = float.Parse(GUILayout.TextField(pid.kpT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
-				pid.kiT = float.Parse(GUILayout.TextField(pid.kiT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
-				pid.kdT = float.Parse(GUILayout.TextField(pid.kdT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""));
+				if (float.TryParse(GUILayout.TextField(pid.kpT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed)) pid.kpT = parsed;
+				if (float.TryParse(GUILayout.TextField(pid.kiT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed)) pid.kiT = parsed;
+				if (float.TryParse(GUILayout.TextField(pid.kdT.ToString("f6"), GUILayout.Width(63)).Replace("\n", "").Replace("\r", ""), out parsed)) pid.kdT = parsed;
 				GUILayout.EndHorizontal();
 			}
 

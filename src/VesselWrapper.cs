@@ -146,7 +146,7 @@ namespace Brametro
 
 			if (vessel.isEVA)
 			{
-				if (resourceParts[resource].amount + amount < 100)
+				if (resourceParts[resource].amount + amount < (vessel.rootPart.Modules["KerbalEVA"] as KerbalEVA).FuelCapacity)
 				{
 					KerbalEVA eva = vessel.rootPart.Modules["KerbalEVA"] as KerbalEVA;
 					PartResource hascontainer = eva.part.Resources.Get(eva.propellantResourceId);
@@ -165,6 +165,7 @@ namespace Brametro
 			List<Part> next = new List<Part>();
 			next.AddRange(vessel.rootPart.children);
 			next.Add(vessel.rootPart);
+			float rest = amount;
 
 			while (true)
 			{
@@ -172,8 +173,9 @@ namespace Brametro
 
 				if (parts.Count > 0)
 				{
-					float each = amount / parts.FindAll((x) => x.Resources.Contains(resource)).Count;
+					float each = rest / parts.FindAll((x) => x.Resources.Contains(resource) && x.Resources[resource].amount < x.Resources[resource].maxAmount).Count;
 					bool allFull = true;
+					bool filled = false;
 
 					foreach (var pp in parts)
 					{
@@ -185,10 +187,15 @@ namespace Brametro
 						if (rs.amount + each < rs.maxAmount)
 						{
 							rs.amount += each;
+							rest -= each;
 							allFull = false;
 						}
 						else
+						{
+							filled |= rs.amount < rs.maxAmount;
+							rest -= (float)(rs.maxAmount - rs.amount);
 							rs.amount = rs.maxAmount;
+						}
 					}
 
 					if (allFull)
@@ -201,7 +208,7 @@ namespace Brametro
 								next.AddRange(p.children);
 						}
 					}
-					else
+					else if (!filled)
 						break;
 				}
 				else

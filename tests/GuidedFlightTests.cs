@@ -19,6 +19,8 @@ public class GuidedFlightTests
 		for (int i = 0; i < 2; i++)
 			Assert.True(Beam(i).isOn && Vector3.Angle(Beam(i).GetAim(), Vector3.forward) < 1f, "lazor aimed east");
 		Assert.True(Scene.Tank.Resources["ElectricCharge"].amount < 1000 - 0.1, "ElectricCharge drains");
+		Assert.DoesNotContain("Exception", Host.Logged("type:90.00=", "2"));	// the user clears the field: the bearing stays
+		Assert.True(Ctrl.roll > 0.5f);
 		Host.Act("type:90.00=270", "2");
 		Assert.True(Ctrl.roll < -0.5f, "roll left toward west");
 		Host.Act("click:Automatic Pitch", "type:1000=500", "5");	// the craft flies level at 1000 m

@@ -19,6 +19,9 @@ public class ParametersTests
 		Assert.Equal("1.00 km", Host.After("Apoapsis: "));
 		Assert.Equal("-597.92 km", Host.After("Periapsis: "));
 		Assert.Equal("00:09:13", Host.After("Period: "));
+		Scene.Craft.orbit.period = double.PositiveInfinity;	// an escape trajectory
+		Host.Act("1");
+		Assert.Equal("N/A", Host.After("Period: "));
 		Assert.Equal("29.77°", Host.After("Inclination: "));
 		Assert.Equal("180.00°", Host.After("Mean Anomaly: "));
 		Assert.Equal("8.00 t", Host.After("Mass: "));

@@ -112,6 +112,7 @@ namespace Brametro
         foreach (int x in this.GetClaimedLazors())
         {
           i = x;
+          if (this.system.config.LazorCounterparts.ContainsKey(i))
           foreach (LazorAimable lazor in this.system.config.LazorCounterparts[i])
           {
             l = lazor;
@@ -127,6 +128,7 @@ namespace Brametro
         foreach (int y in this.GetClaimedLazors())
         {
           i = y;
+          if (this.system.config.LazorCounterparts.ContainsKey(i))
           foreach (LazorAimable lazor in this.system.config.LazorCounterparts[i])
           {
             l = lazor;
@@ -169,9 +171,10 @@ namespace Brametro
       int c = 0;
       foreach (int i in this.claimedLazors)
       {
+        if (this.system.config.LazorCounterparts.ContainsKey(i))
         foreach (LazorAimable lazor in this.system.config.LazorCounterparts[i])
         {
-          if (!lazor.Lazor.LazorIsHittingOwnVessel)
+          if (lazor != null && !lazor.Lazor.LazorIsHittingOwnVessel)
             c++;
         }
       }

@@ -106,8 +106,8 @@ namespace Brametro
             pitch *= Mathf.Deg2Rad;
             
             //time to stop
-            float timeX = (angVel.x * moi.x) / (2 * force);
-            float timeZ = (angVel.z * moi.z) / (2 * force);
+            float timeX = Math.Abs(angVel.x * moi.x) / (2 * force);
+            float timeZ = Math.Abs(angVel.z * moi.z) / (2 * force);
             float controlX = 0;
             float controlZ = 0;
             float pitch_fabs = Math.Abs(yaw);

@@ -72,6 +72,9 @@ namespace Brametro
             MonoBehaviour.Destroy(this.cam_Space.gameObject);
             MonoBehaviour.Destroy(this.cam_Far.gameObject);
             MonoBehaviour.Destroy(this.cam_Main.gameObject);
+            this.renTex.Release();
+            MonoBehaviour.Destroy(this.sepiaMaterial);
+            MonoBehaviour.Destroy(this.grayscaleMaterial);
         }
 
         public void SetNewRenderTexture(
@@ -79,6 +82,7 @@ namespace Brametro
             float fov, int cullingMask
     )
         {
+            this.renTex.Release();
             this.renTex = new RenderTexture(width, height, depth, format, rw);
             this.renTex.isPowerOfTwo = (width != 0 && (width & (width - 1)) == 0) && (height != 0 && (height & (height - 1)) == 0);
             this.renTex.Create();
@@ -148,7 +152,10 @@ namespace Brametro
 
                 for (int i = 0; i < postProcessMats.Length; i++)
                 {
-                    Graphics.Blit(renTex, renTex, postProcessMats[i]);
+                    RenderTexture source = RenderTexture.GetTemporary(renTex.width, renTex.height);
+                    Graphics.Blit(renTex, source);
+                    Graphics.Blit(source, renTex, postProcessMats[i]);
+                    RenderTexture.ReleaseTemporary(source);
                 }
             }
 

@@ -176,11 +176,11 @@ namespace Brametro
 				if (toggle_GS_travel) {//找到正弦值和余弦值与距离，使目标正确
 					GS_destination_bearing = Util.GreatCircleBearing(system.LATITUDE, system.LONGITUDE, fLat, fLon);
 					bearing = (float)GS_destination_bearing;
-					GS_destination_distance = Util.GreatCircleDistance(system.LATITUDE, system.LONGITUDE, GS_destination_LATITUDE, GS_destination_LONGITUDE, system.vessel.mainBody.Radius);
+					GS_destination_distance = Util.GreatCircleDistance(system.LATITUDE, system.LONGITUDE, fLat, fLon, system.vessel.mainBody.Radius);
 				}
 
 				actualBearing_Velocity = (float)Util.NormalizeAngle(system.actualBearing + velocityOffset);//实际方向（速度补偿）
-				TurnRate.Average((actualBearing_Velocity - actualBearing_Velocity_last) / Time.deltaTime);//转动速度（平均值）
+				TurnRate.Average(Util.TwoPiToSignedAngle((float)Util.NormalizeAngle(actualBearing_Velocity - actualBearing_Velocity_last)) / Time.deltaTime);//转动速度（平均值）
 				actualBearing_Velocity_last = actualBearing_Velocity;//保存实际方向（速度补偿）
 			}			
 		}
@@ -377,18 +377,20 @@ namespace Brametro
 			GUILayout.HorizontalSlider((float)sideSlipAngle, -5f, 5f, Util.Slider_balance, Util.Slider_balance_button, GUILayout.Width(190), GUILayout.Height(24));//倾斜条（当前倾斜值，最小倾斜值，最大倾斜值）
 			GUILayout.Space(5);
 
+			float parsedFloat;
+			double parsedDouble;
 			GUI.enabled = (!toggleBearing && !toggle_GS_travel);
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Yaw: ", GUILayout.ExpandWidth(true));
 			GUILayout.Label( (FlightUIController.fetch.stgYaw.Value*100f).ToString("f2") + " %", GUILayout.Width(58));
-			yaw = float.Parse(GUILayout.TextField(yaw.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""));
+			if (float.TryParse(GUILayout.TextField(yaw.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) yaw = parsedFloat;
 			toggleYaw.set = GUILayout.Toggle(toggleYaw, "", GUILayout.Width(20), GUILayout.Height(20));
 			GUILayout.EndHorizontal();
 
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Roll: ", GUILayout.ExpandWidth(true));
 			GUILayout.Label(system.actualRoll.ToString("f2") + " °", GUILayout.Width(58));
-			roll = float.Parse(GUILayout.TextField(roll.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""));
+			if (float.TryParse(GUILayout.TextField(roll.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) roll = parsedFloat;
 			toggleRoll.set = GUILayout.Toggle(toggleRoll, "", GUILayout.Width(20), GUILayout.Height(20));
 			GUILayout.EndHorizontal();
 				
@@ -396,7 +398,7 @@ namespace Brametro
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Pitch: ", GUILayout.ExpandWidth(true));
 			GUILayout.Label(system.actualMark.ToString("f2") + " °", GUILayout.Width(58));
-			mark = float.Parse(GUILayout.TextField(mark.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""));
+			if (float.TryParse(GUILayout.TextField(mark.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) mark = parsedFloat;
 			toggleMark.set = GUILayout.Toggle(toggleMark, "", GUILayout.Width(20), GUILayout.Height(20));
 			GUILayout.EndHorizontal();
 			GUI.enabled = true;
@@ -418,9 +420,9 @@ namespace Brametro
 			GUILayout.Space(3);
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Altitude: ");
-			cruiseAlt = double.Parse(GUILayout.TextField(cruiseAlt.ToString("f0"), 5).Replace("\n", "").Replace("\r", ""));
+			if (double.TryParse(GUILayout.TextField(cruiseAlt.ToString("f0"), 5).Replace("\n", "").Replace("\r", ""), out parsedDouble)) cruiseAlt = parsedDouble;
 			GUILayout.Label("Max °: ");
-			maxClimb = float.Parse(GUILayout.TextField(maxClimb.ToString("f0"), GUILayout.Width(45)).Replace("\n", "").Replace("\r", ""));
+			if (float.TryParse(GUILayout.TextField(maxClimb.ToString("f0"), GUILayout.Width(45)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) maxClimb = parsedFloat;
 			GUILayout.EndHorizontal();
 
 			GUILayout.Space(3);
@@ -436,7 +438,7 @@ namespace Brametro
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Bearing: ", GUILayout.ExpandWidth(true));
 			GUILayout.Label(system.actualBearing.ToString("f2") + " °", GUILayout.Width(58));
-			bearing = float.Parse(GUILayout.TextField(bearing.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""));
+			if (float.TryParse(GUILayout.TextField(bearing.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) bearing = parsedFloat;
 			GUILayout.EndHorizontal();
 				
 			GUILayout.BeginHorizontal();
@@ -450,12 +452,12 @@ namespace Brametro
 			GUILayout.BeginHorizontal();
 			GUILayout.BeginVertical();
 			GUILayout.Label("Latitude: ");//纬度
-			fLat = double.Parse(GUILayout.TextField(fLat.ToString("f4")).Replace("\n", "").Replace("\r", ""));
+			if (double.TryParse(GUILayout.TextField(fLat.ToString("f4")).Replace("\n", "").Replace("\r", ""), out parsedDouble)) fLat = parsedDouble;
 			GUILayout.Label(fLatSex);
 			GUILayout.EndVertical();
 			GUILayout.BeginVertical();
 			GUILayout.Label("Longitude: ");//经度
-			fLon = double.Parse(GUILayout.TextField(fLon.ToString("f4")).Replace("\n", "").Replace("\r", ""));
+			if (double.TryParse(GUILayout.TextField(fLon.ToString("f4")).Replace("\n", "").Replace("\r", ""), out parsedDouble)) fLon = parsedDouble;
 			GUILayout.Label(fLonSex);
 			GUILayout.EndVertical();
 			GUILayout.EndHorizontal();

@@ -63,6 +63,7 @@ namespace Brametro
 
 		static string TimeFormatted(double s)
 		{
+			if (!(Math.Abs(s) < TimeSpan.MaxValue.TotalSeconds)) return "N/A";	// an escape orbit has no period or apoapsis
 			TimeSpan t = TimeSpan.FromSeconds(Math.Abs(s));
 			return (s < 0 ? "-" : "") + (t.Days > 0 ? t.Days + "d " : "") + string.Format("{0:00}:{1:00}:{2:00}", t.Hours, t.Minutes, t.Seconds);
 		}

@@ -131,7 +131,7 @@ namespace Brametro
 			guiModules.ModuleTriggerOn(SunbeamLock && Input.GetMouseButton(0));
 			if (!sysLock_LEADER_ignorehits) Leader.Update();
 
-			if (Input.GetKeyDown(KeyCode.Alpha1) || Input.GetKeyDown(KeyCode.Alpha2)) SunbeamLock = false;
+			if (Input.GetKey(KeyCode.Alpha1) || Input.GetKey(KeyCode.Alpha2)) SunbeamLock = false;
 		}
 
 		void OnGUI()

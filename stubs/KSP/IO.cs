@@ -26,7 +26,7 @@ namespace KSP.IO
 		public static byte[] ReadAllBytes<T>(string file) { return System.IO.File.ReadAllBytes(PathFor<T>(file, false)); }
 	}
 
-	public class TextReader
+	public class TextReader : IDisposable
 	{
 		StreamReader reader;
 		TextReader(string path) { reader = new StreamReader(path); }

@@ -35,7 +35,6 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition { get { return UserInput.mouse; } }
 		public static bool GetKey(KeyCode k) { return UserInput.held.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return UserInput.down.Contains(k); }
 		public static bool GetMouseButton(int b) { return UserInput.mHeld.Contains(b); }
 		public static bool GetMouseButtonDown(int b) { return UserInput.mDown.Contains(b); }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? UserInput.wheel : 0f; }
@@ -51,14 +50,14 @@ namespace UnityEngine
 		static List<Req> queued = new List<Req>(), active = new List<Req>();
 		static Dictionary<string, int> clicks = new Dictionary<string, int>(), fields = new Dictionary<string, int>();
 		static bool repaint;
-		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
 		internal static HashSet<int> mHeld = new HashSet<int>(), mDown = new HashSet<int>();
 		internal static float wheel;
 		internal static Vector3 mouse;
 
 		public static void Click(string text, int nth = 1) { queued.Add(new Req { text = text, nth = nth }); }
 		public static void Type(string shown, string text, int nth = 1) { queued.Add(new Req { type = true, shown = shown, text = text, nth = nth }); }
-		public static void Hold(KeyCode k) { if (held.Add(k)) down.Add(k); }
+		public static void Hold(KeyCode k) { held.Add(k); }
 		public static void Release(KeyCode k) { held.Remove(k); }
 		public static void MouseAt(float x, float y) { mouse = new Vector3(x, y, 0f); }
 		public static void MouseButton(int b, bool isDown)
@@ -70,7 +69,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			queued.Clear(); active.Clear(); Lines.Clear(); held.Clear(); down.Clear();
+			queued.Clear(); active.Clear(); Lines.Clear(); held.Clear();
 			mHeld.Clear(); mDown.Clear(); wheel = 0f; mouse = Vector3.zero; Event.current = new Event();
 		}
 
@@ -89,7 +88,7 @@ namespace UnityEngine
 		{
 			foreach (Req r in active)
 				Console.WriteLine(r.type ? "[UserInput] no text field shows: " + r.shown : "[UserInput] nothing to click: " + r.text);
-			active.Clear(); pressed.Clear(); down.Clear(); mDown.Clear(); wheel = 0f;
+			active.Clear(); pressed.Clear(); mDown.Clear(); wheel = 0f;
 			Event.current = new Event { mousePosition = new Vector2(mouse.x, Screen.height - mouse.y) };
 		}
 

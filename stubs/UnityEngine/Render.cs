@@ -88,10 +88,14 @@ namespace UnityEngine
 			this.width = width; this.height = height;
 		}
 		public bool Create() { return true; }
+		public void Release() { }
+		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0, RenderTextureFormat.Default, RenderTextureReadWrite.sRGB); }
+		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
 	public static class Graphics
 	{
+		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 		public static void DrawTexture(Rect screenRect, Texture texture) { }
 		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -170,16 +171,19 @@ namespace Brametro {
             if (!KSP.IO.File.Exists<GUIachievements>("achievements.txt")) { Save(); }
             else {
                 try {
-                    KSP.IO.TextReader Reader = KSP.IO.TextReader.CreateForType<GUIachievements>("achievements.txt");
+                    using KSP.IO.TextReader Reader = KSP.IO.TextReader.CreateForType<GUIachievements>("achievements.txt");
                     while (Reader.Peek() != (-1)) {
                         String line = Reader.ReadLine();
-                        String[] item = line.Split(delimiters);
-                        Achievement achievement = achievements_All[item[0]].Find(x => (int)x.aT == int.Parse(item[1]));
-                        achievement.completed = true;
-                        achievement.time = DateTime.Parse(item[2]);
-                        achievement.missionTime = double.Parse(item[3]);
-                        achievement.vesselName = item[4];
-                        achievements_Completed[achievement.SoI]++; achievements_CompletedTotal++;
+                        try {
+                            String[] item = line.Split(delimiters);
+                            Achievement achievement = achievements_All[item[0]].Find(x => (int)x.aT == int.Parse(item[1]));
+                            achievement.completed = true;
+                            achievement.time = DateTime.Parse(item[2], CultureInfo.InvariantCulture);
+                            achievement.missionTime = double.Parse(item[3], CultureInfo.InvariantCulture);
+                            achievement.vesselName = item[4];
+                            achievements_Completed[achievement.SoI]++; achievements_CompletedTotal++;
+                        }
+                        catch (Exception e) { PDebug.Log("[LAZOR] " + e.ToString()); }
                     }
                     Reader.Close();
                     Reader.Dispose();
@@ -195,7 +199,7 @@ namespace Brametro {
             try {
                 KSP.IO.TextWriter Writer = KSP.IO.TextWriter.CreateForType<GUIachievements>("achievements.txt");
                 foreach (var list in achievements_All.Values) { foreach (var achievement in list) if (achievement.completed) {
-                        Writer.WriteLine(achievement.SoI + "#" + (int)achievement.aT + "#" + achievement.time.ToString() + "#" + achievement.missionTime.ToString() + "#" + achievement.vesselName);
+                        Writer.WriteLine(achievement.SoI + "#" + (int)achievement.aT + "#" + achievement.time.ToString(CultureInfo.InvariantCulture) + "#" + achievement.missionTime.ToString(CultureInfo.InvariantCulture) + "#" + achievement.vesselName);
                 } }
                 Writer.Flush(); Writer.Close(); Writer.Dispose();
             }
@@ -207,7 +211,7 @@ namespace Brametro {
             if (!KSP.IO.File.Exists<GUIachievements>("counters.txt")) { SaveCounters(); }
             else {
                 try {
-                    KSP.IO.TextReader Reader = KSP.IO.TextReader.CreateForType<GUIachievements>("counters.txt");
+                    using KSP.IO.TextReader Reader = KSP.IO.TextReader.CreateForType<GUIachievements>("counters.txt");
                     while (Reader.Peek() != (-1)) {
                         String line = Reader.ReadLine();
                         String[] counter = line.Split(delimiters);
