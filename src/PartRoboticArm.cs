@@ -5,12 +5,12 @@ namespace Brametro
 	abstract class PartRoboticArm : Part
 	{
 		public abstract Transform armTip { get; }
-		public string ModuleNameXXX;
+		public string ModuleName;
 		public LazorRoboticArmBuran robotArm;
 
 		protected override void onFlightStart()
 		{
-			if(!Modules.Contains(ModuleNameXXX)) AddModule(ModuleNameXXX);
+			if(!Modules.Contains(ModuleName)) AddModule(ModuleName);
 		}
 	}
 

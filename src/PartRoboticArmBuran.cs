@@ -58,7 +58,7 @@ namespace Brametro
 
         protected override void onPartAwake()
         {
-            ModuleNameXXX = "LazorRoboticArmBuran";
+            ModuleName = "LazorRoboticArmBuran";
         }
 
         public void Initialize()

@@ -12,7 +12,7 @@ namespace Brametro
 		private		GUIStyle				listItem			= null;
 		private		GUIStyle				listItemSelected	= null;
 		private		GUIStyle				listItemHeader		= null;
-		private		Vector2					v2 					= new Vector2(0,0);
+		private		Vector2					scrollArea			= new Vector2(0,0);
 		private		Rect					area				= new Rect(0f,0f,100f,100f);
 		private		List<GUItargetsList.Buttons>	standardButtons		= new List<GUItargetsList.Buttons>();
 		public		CFGI_KPS				locationList;
@@ -121,7 +121,7 @@ namespace Brametro
 			
 			// Scrolling area
 			float				height		= area.height > 400f ? 410f : area.height+10f;
-			v2							= GUILayout.BeginScrollView(v2, false, false, GUILayout.MinHeight(height), GUILayout.ExpandHeight(false));
+			scrollArea					= GUILayout.BeginScrollView(scrollArea, false, false, GUILayout.MinHeight(height), GUILayout.ExpandHeight(false));
 			GUILayout.BeginVertical(GUILayout.MaxWidth(windowPos.width-22));
 			if(targetMode == TargetModes.Locations)
 			{

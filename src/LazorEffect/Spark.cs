@@ -19,7 +19,7 @@ namespace Brametro
             go_spark.rigidbody.mass = 1;
 
             emitter_spark = go_spark.AddComponent("EllipsoidParticleEmitter") as ParticleEmitter;
-            ParticleAnimator particleAnimator5 = go_spark.AddComponent<ParticleAnimator>();
+            ParticleAnimator particleAnimator = go_spark.AddComponent<ParticleAnimator>();
 
             go_spark.AddComponent<ParticleRenderer>();
             go_spark.renderer.material = mat;
@@ -30,8 +30,8 @@ namespace Brametro
             emitter_spark.emit = false; emitter_spark.minSize = size; emitter_spark.maxSize = size * 1.25f;
             emitter_spark.minEnergy = 1; emitter_spark.maxEnergy = 1.2f;
             emitter_spark.minEmission = 50; emitter_spark.maxEmission = 50;
-            particleAnimator5.rndForce = new Vector3(10f, 10f, 10f);
-            particleAnimator5.sizeGrow = -0.75f;
+            particleAnimator.rndForce = new Vector3(10f, 10f, 10f);
+            particleAnimator.sizeGrow = -0.75f;
         }
 
         public void Explode(Vector3 force)
