@@ -254,8 +254,8 @@ namespace Brametro
 		public LazorParameters.ParameterWrapper param_Temperature;
 		public LazorParameters.ParameterWrapper param_Mass;
 
-		public void X(LazorParameters.ParameterWrapper x){ x.X(); }
-		public void Y(){ foreach(LazorParameters.ResourceWrapper rw in resourceWrappers) rw.X(); }
+		public void Draw(LazorParameters.ParameterWrapper x){ x.Draw(); }
+		public void DrawResources(){ foreach(LazorParameters.ResourceWrapper rw in resourceWrappers) rw.Draw(); }
 
 		public bool hasFuel = false;
 

@@ -78,22 +78,22 @@ namespace Brametro
 					GUILayout.Label(v.vesselName,		Util.StdLabelSmallCustom(Color.white));
 					GUILayout.Label(" ◄",		Util.StdLabelSmallCustom(Color.green));
 					GUILayout.EndHorizontal();
-					system.VIT.X(system.VIT.param_Distance);
-					system.VIT.X(system.VIT.param_MissionTime);
-					system.VIT.X(system.VIT.param_Crew);
-					system.VIT.X(system.VIT.param_Situation);
-					system.VIT.X(system.VIT.param_SoI);
-					system.VIT.X(system.VIT.param_Altitude);
-					system.VIT.X(system.VIT.param_OrbitSpeed);
-					system.VIT.X(system.VIT.param_CurrentStage);
-					system.VIT.X(system.VIT.param_Pressure);
-					system.VIT.X(system.VIT.param_Apoapsis);
-					system.VIT.X(system.VIT.param_TimeToApoapsis);
-					system.VIT.X(system.VIT.param_Periapsis);
-					system.VIT.X(system.VIT.param_TimeToPeriapsis);
-					system.VIT.X(system.VIT.param_Period);
-					system.VIT.X(system.VIT.param_Eccentricity);
-					system.VIT.X(system.VIT.param_Inclination);
+					system.VIT.Draw(system.VIT.param_Distance);
+					system.VIT.Draw(system.VIT.param_MissionTime);
+					system.VIT.Draw(system.VIT.param_Crew);
+					system.VIT.Draw(system.VIT.param_Situation);
+					system.VIT.Draw(system.VIT.param_SoI);
+					system.VIT.Draw(system.VIT.param_Altitude);
+					system.VIT.Draw(system.VIT.param_OrbitSpeed);
+					system.VIT.Draw(system.VIT.param_CurrentStage);
+					system.VIT.Draw(system.VIT.param_Pressure);
+					system.VIT.Draw(system.VIT.param_Apoapsis);
+					system.VIT.Draw(system.VIT.param_TimeToApoapsis);
+					system.VIT.Draw(system.VIT.param_Periapsis);
+					system.VIT.Draw(system.VIT.param_TimeToPeriapsis);
+					system.VIT.Draw(system.VIT.param_Period);
+					system.VIT.Draw(system.VIT.param_Eccentricity);
+					system.VIT.Draw(system.VIT.param_Inclination);
 					GUILayout.EndVertical();
 				}
 				if(system.Target is CelestialBody)
@@ -106,41 +106,41 @@ namespace Brametro
 					GUILayout.Label(targetBody.theName,		Util.StdLabelSmallCustom(Color.white));
 					GUILayout.Label(" ◄",			Util.StdLabelSmallCustom(Color.green));
 					GUILayout.EndHorizontal();
-					system.VIT.X(system.VIT.param_CB_Distance);
-					system.VIT.X(system.VIT.param_CB_Radius);
-					system.VIT.X(system.VIT.param_CB_Mass);
-					system.VIT.X(system.VIT.param_CB_GravParam);
-					system.VIT.X(system.VIT.param_CB_ASLGee);
-					system.VIT.X(system.VIT.param_CB_HasAtmosphere);
+					system.VIT.Draw(system.VIT.param_CB_Distance);
+					system.VIT.Draw(system.VIT.param_CB_Radius);
+					system.VIT.Draw(system.VIT.param_CB_Mass);
+					system.VIT.Draw(system.VIT.param_CB_GravParam);
+					system.VIT.Draw(system.VIT.param_CB_ASLGee);
+					system.VIT.Draw(system.VIT.param_CB_HasAtmosphere);
 					if(targetBody.atmosphere)
 					{
-						system.VIT.X(system.VIT.param_CB_AtmosAlt);
-						system.VIT.X(system.VIT.param_CB_ASLPressure);
-						system.VIT.X(system.VIT.param_CB_ASLDensity);
+						system.VIT.Draw(system.VIT.param_CB_AtmosAlt);
+						system.VIT.Draw(system.VIT.param_CB_ASLPressure);
+						system.VIT.Draw(system.VIT.param_CB_ASLDensity);
 					}
 					else if(targetBody.theName == "the Sun")
 					{
-						system.VIT.X(system.VIT.param_CB_ASLPressure);
+						system.VIT.Draw(system.VIT.param_CB_ASLPressure);
 					}
-					system.VIT.X(system.VIT.param_CB_ASLTemperature);
-					system.VIT.X(system.VIT.param_CB_HasOxygen);
-					system.VIT.X(system.VIT.param_CB_HasOcean);
-					system.VIT.X(system.VIT.param_CB_IsTidallyLocked);
-					system.VIT.X(system.VIT.param_CB_IsRotating);
+					system.VIT.Draw(system.VIT.param_CB_ASLTemperature);
+					system.VIT.Draw(system.VIT.param_CB_HasOxygen);
+					system.VIT.Draw(system.VIT.param_CB_HasOcean);
+					system.VIT.Draw(system.VIT.param_CB_IsTidallyLocked);
+					system.VIT.Draw(system.VIT.param_CB_IsRotating);
 					if(targetBody.rotates)
 					{
-						system.VIT.X(system.VIT.param_CB_RotationPeriod);
-						system.VIT.X(system.VIT.param_CB_IsRotatingInverse);
+						system.VIT.Draw(system.VIT.param_CB_RotationPeriod);
+						system.VIT.Draw(system.VIT.param_CB_IsRotatingInverse);
 					}
 					if(targetBody.theName != "the Sun")
 					{
-						system.VIT.X(system.VIT.param_CB_OrbitPeriod);
-						system.VIT.X(system.VIT.param_CB_OrbitVelocity);
-						system.VIT.X(system.VIT.param_CB_OrbitEccentricity);
-						system.VIT.X(system.VIT.param_CB_OrbitInclination);
-						system.VIT.X(system.VIT.param_CB_MeanAnomaly);
-						system.VIT.X(system.VIT.param_CB_EccentricAnomaly);
-						system.VIT.X(system.VIT.param_CB_TrueAnomaly);
+						system.VIT.Draw(system.VIT.param_CB_OrbitPeriod);
+						system.VIT.Draw(system.VIT.param_CB_OrbitVelocity);
+						system.VIT.Draw(system.VIT.param_CB_OrbitEccentricity);
+						system.VIT.Draw(system.VIT.param_CB_OrbitInclination);
+						system.VIT.Draw(system.VIT.param_CB_MeanAnomaly);
+						system.VIT.Draw(system.VIT.param_CB_EccentricAnomaly);
+						system.VIT.Draw(system.VIT.param_CB_TrueAnomaly);
 					}
 					GUILayout.EndVertical();
 				}

@@ -24,7 +24,7 @@ namespace Brametro
 			public Parameter p;
 			public bool highlight;
 			public ParameterWrapper(Parameter p, bool highlight) { this.p = p; this.highlight = highlight; }
-			public void X()
+			public void Draw()
 			{
 				GUILayout.BeginHorizontal(highlight ? Util.Parameters_highlight : Util.Parameters_normal);
 				p();
@@ -38,7 +38,7 @@ namespace Brametro
 			public bool highlight;
 			public string name;
 			public ResourceWrapper(Resource r, bool highlight, string name) { this.r = r; this.highlight = highlight; this.name = name; }
-			public void X()
+			public void Draw()
 			{
 				GUILayout.BeginHorizontal(highlight ? Util.Parameters_highlight : Util.Parameters_normal);
 				r(name);

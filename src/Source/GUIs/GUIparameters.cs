@@ -57,33 +57,33 @@ namespace Brametro
             GUILayout.Label(v.vesselName, Util.StdLabelSmallCustom(Color.white));
             GUILayout.Label(" ◄", Util.StdLabelSmallCustom(Color.green));
             GUILayout.EndHorizontal();
-            system.VI.X(system.VI.param_MissionTime);
-            system.VI.X(system.VI.param_Crew);
-            system.VI.X(system.VI.param_Situation);
-            system.VI.X(system.VI.param_SoI);
-            system.VI.X(system.VI.param_Acceleration);
+            system.VI.Draw(system.VI.param_MissionTime);
+            system.VI.Draw(system.VI.param_Crew);
+            system.VI.Draw(system.VI.param_Situation);
+            system.VI.Draw(system.VI.param_SoI);
+            system.VI.Draw(system.VI.param_Acceleration);
             switch (infoMode)
             {
                 case InfoModes.Surface:
-                    system.VI.X(system.VI.param_AltitudeFT);
-                    system.VI.X(system.VI.param_SurfaceSpeed);
-                    system.VI.X(system.VI.param_VerticalSpeed);
-                    system.VI.X(system.VI.param_Latitude);
+                    system.VI.Draw(system.VI.param_AltitudeFT);
+                    system.VI.Draw(system.VI.param_SurfaceSpeed);
+                    system.VI.Draw(system.VI.param_VerticalSpeed);
+                    system.VI.Draw(system.VI.param_Latitude);
                     break;
 
                 case InfoModes.Orbit:
-                    system.VI.X(system.VI.param_Altitude);
-                    system.VI.X(system.VI.param_OrbitSpeed);
-                    system.VI.X(system.VI.param_Apoapsis);
-                    system.VI.X(system.VI.param_TimeToApoapsis);
-                    system.VI.X(system.VI.param_Periapsis);
-                    system.VI.X(system.VI.param_TimeToPeriapsis);
-                    system.VI.X(system.VI.param_Period);
-                    system.VI.X(system.VI.param_Eccentricity);
-                    system.VI.X(system.VI.param_Inclination);
-                    system.VI.X(system.VI.param_MeanAnomaly);
-                    system.VI.X(system.VI.param_EccentricAnomaly);
-                    system.VI.X(system.VI.param_TrueAnomaly);
+                    system.VI.Draw(system.VI.param_Altitude);
+                    system.VI.Draw(system.VI.param_OrbitSpeed);
+                    system.VI.Draw(system.VI.param_Apoapsis);
+                    system.VI.Draw(system.VI.param_TimeToApoapsis);
+                    system.VI.Draw(system.VI.param_Periapsis);
+                    system.VI.Draw(system.VI.param_TimeToPeriapsis);
+                    system.VI.Draw(system.VI.param_Period);
+                    system.VI.Draw(system.VI.param_Eccentricity);
+                    system.VI.Draw(system.VI.param_Inclination);
+                    system.VI.Draw(system.VI.param_MeanAnomaly);
+                    system.VI.Draw(system.VI.param_EccentricAnomaly);
+                    system.VI.Draw(system.VI.param_TrueAnomaly);
                     break;
             }
             GUILayout.EndVertical();
@@ -92,19 +92,19 @@ namespace Brametro
             if (togglePhysical)
             {
                 GUILayout.BeginVertical();
-                system.VI.X(system.VI.param_CurrentStage);
-                system.VI.X(system.VI.param_Mass);
-                system.VI.X(system.VI.param_AtmosphericDensity);
-                system.VI.X(system.VI.param_Pressure);
-                system.VI.X(system.VI.param_DynamicPressure);
-                system.VI.X(system.VI.param_GeeForce);
-                system.VI.X(system.VI.param_Gravity);
-                system.VI.X(system.VI.param_Temperature);
+                system.VI.Draw(system.VI.param_CurrentStage);
+                system.VI.Draw(system.VI.param_Mass);
+                system.VI.Draw(system.VI.param_AtmosphericDensity);
+                system.VI.Draw(system.VI.param_Pressure);
+                system.VI.Draw(system.VI.param_DynamicPressure);
+                system.VI.Draw(system.VI.param_GeeForce);
+                system.VI.Draw(system.VI.param_Gravity);
+                system.VI.Draw(system.VI.param_Temperature);
                 GUILayout.EndVertical();
             }
 
             toggleResources = GUILayout.Toggle(toggleResources, "Resources", Util.Button_Toggle);
-            if (toggleResources) system.VI.Y();
+            if (toggleResources) system.VI.DrawResources();
 
             Footer();
         }
