@@ -50,17 +50,17 @@ namespace Brametro
             
             Vector3 newVelocity = myVelocity - offsetVelocity;
 
-            float yaw = 0;
             float pitch = 0;
+            float yaw = 0;
             
-            Util.PitchYawAngle(mod.transform, newVelocity.normalized, out yaw, out pitch);
+            Util.PitchYawAngle(mod.transform, newVelocity.normalized, out pitch, out yaw);
 
             float controlX = 0;
             float controlZ = 0;
 
-            float pitch_fabs = Math.Abs(yaw);
+            float pitch_fabs = Math.Abs(pitch);
             float pitchp_fabs = 180 - pitch_fabs;
-            float yaw_fabs = Math.Abs(pitch);
+            float yaw_fabs = Math.Abs(yaw);
             float yawp_fabs = 180 - yaw_fabs;
 
             //find min angle direction
@@ -68,23 +68,23 @@ namespace Brametro
 
             if (minAngleMag == pitch_fabs) // target direction is within 180 degress
             {
-                controlX = yaw;
-                controlZ = pitch;
+                controlX = pitch;
+                controlZ = yaw;
             }
             else if (minAngleMag == yaw_fabs)
             {
-                controlX = yaw;
-                controlZ = pitch;
+                controlX = pitch;
+                controlZ = yaw;
             }
             else if (minAngleMag == pitchp_fabs)
             {
-                controlX = -yaw;
-                controlZ = pitch;
+                controlX = -pitch;
+                controlZ = yaw;
             }
             else if (minAngleMag == yawp_fabs)
             {
-                controlX = yaw;
-                controlZ = -pitch;
+                controlX = pitch;
+                controlZ = -yaw;
             }
 
             return (new Vector3(0, 0, 0)
@@ -97,22 +97,22 @@ namespace Brametro
 
         public static Vector3 StopSpin(Transform transform, Vector3 direction, Vector3 angVel, Vector3 angMom, Vector3 moi, float maxForce, float force)
         {
-            float yaw = 0;
             float pitch = 0;
+            float yaw = 0;
             
-            Util.PitchYawAngle(transform, direction, out yaw, out pitch);
+            Util.PitchYawAngle(transform, direction, out pitch, out yaw);
 
-            yaw *= Mathf.Deg2Rad;
             pitch *= Mathf.Deg2Rad;
+            yaw *= Mathf.Deg2Rad;
             
             //time to stop
             float timeX = Math.Abs(angVel.x * moi.x) / (2 * force);
             float timeZ = Math.Abs(angVel.z * moi.z) / (2 * force);
             float controlX = 0;
             float controlZ = 0;
-            float pitch_fabs = Math.Abs(yaw);
+            float pitch_fabs = Math.Abs(pitch);
             float pitchp_fabs = Mathf.PI - pitch_fabs;
-            float yaw_fabs = Math.Abs(pitch);
+            float yaw_fabs = Math.Abs(yaw);
             float yawp_fabs = Mathf.PI - yaw_fabs;
 
             //find min angle direction
@@ -120,23 +120,23 @@ namespace Brametro
 
             if (minAngleMag == pitch_fabs) // target direction is within 180 degress
             {
-                controlX = yaw;
-                controlZ = pitch;
+                controlX = pitch;
+                controlZ = yaw;
             }
             else if (minAngleMag == yaw_fabs)
             {
-                controlX = yaw;
-                controlZ = pitch;
+                controlX = pitch;
+                controlZ = yaw;
             }
             else if (minAngleMag == pitchp_fabs)
             {
-                controlX = -yaw;
-                controlZ = pitch;
+                controlX = -pitch;
+                controlZ = yaw;
             }
             else if (minAngleMag == yawp_fabs)
             {
-                controlX = yaw;
-                controlZ = -pitch;
+                controlX = pitch;
+                controlZ = -yaw;
             }
 
             Vector3 torque = new Vector3();

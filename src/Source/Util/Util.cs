@@ -190,12 +190,12 @@ namespace Brametro
 			return deg + "° " + min + "' " + sec.ToString("f0") + "\"";
 		}
 
-		// Angles of dir off the transform's up, in its frame: yaw towards its forward (turned by x), pitch towards its right (turned by z).
-		public static void PitchYawAngle(Transform t, Vector3 dir, out float yaw, out float pitch)
+		// Angles of dir off the transform's up, in its frame: pitch towards its forward (turned by x), yaw towards its right (turned by z).
+		public static void PitchYawAngle(Transform t, Vector3 dir, out float pitch, out float yaw)
 		{
 			Vector3 local = t.InverseTransformDirection(dir);
-			yaw = Mathf.Atan2(local.z, local.y) * Mathf.Rad2Deg;
-			pitch = Mathf.Atan2(local.x, local.y) * Mathf.Rad2Deg;
+			pitch = Mathf.Atan2(local.z, local.y) * Mathf.Rad2Deg;
+			yaw = Mathf.Atan2(local.x, local.y) * Mathf.Rad2Deg;
 		}
 
 		public static bool CloseEnough(double a, double b, double percent)
