@@ -93,7 +93,7 @@ public class GuidedFlightTests
 		Host.Act("1");
 		Assert.Equal(20f, Scene.System.actualRoll, 2);
 		Host.Act("pitch:40");
-		Assert.Equal(40f, Scene.System.actualMark, 2);
+		Assert.Equal(40f, Scene.System.actualPitch, 2);
 		Assert.True(Scene.System.IsHorizontal);
 		Host.Act("pitch:50");
 		Assert.False(Scene.System.IsHorizontal);

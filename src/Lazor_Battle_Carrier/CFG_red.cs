@@ -36,24 +36,24 @@ namespace Brametro
 		private float maxClimb = 25;
 
 		private float yaw;//偏航值
-		private float mark;//俯仰值
+		private float targetPitch;//俯仰值
 		private float roll;//倾斜值
 
 		private DoubleSwitch toggleBearing;//”指向头部“类（布尔变化）
 		private DoubleSwitch toggleYaw ;//”偏航值“类（布尔变化）
-		private DoubleSwitch toggleMark;//”俯仰值“类（布尔变化）
+		private DoubleSwitch togglePitch;//”俯仰值“类（布尔变化）
 		private DoubleSwitch toggleRoll ;//”倾斜值“类（布尔变化）
 
 		private LinkedList<float> altcoeff;
 		private UtilAverage avgAcc;
-		private UtilAverage avgMark;
-		private UtilAverage avgMarkAcc;
+		private UtilAverage avgPitch;
+		private UtilAverage avgPitchAcc;
 		private UtilAverage avgVspd;
 
 		private float dPDinv = 0;
 		private float pitch = 0;//俯仰值
 
-		private double lastMark = 0;
+		private double lastPitch = 0;
 		private float tuner = 0;
 		private float lastTime = 0;
 
@@ -125,14 +125,14 @@ namespace Brametro
 		{
 			guiTargets = system.guiTargets;
 			roll = 0f;
-			mark = 0f;
+			targetPitch = 0f;
 			bearing = 0f;
 			rocketMode = RocketModes.Free;
 
 			altcoeff = new LinkedList<float>();
 			avgAcc = new UtilAverage(10);
-			avgMark = new UtilAverage(10);
-			avgMarkAcc = new UtilAverage(10);
+			avgPitch = new UtilAverage(10);
+			avgPitchAcc = new UtilAverage(10);
 			avgVspd = new UtilAverage(10);
 
 			ctrlStateRemote = new FlightCtrlState();
@@ -195,9 +195,9 @@ namespace Brametro
 					ray.direction = system.Leader.GetAim();
 				} else if (toggleBearing || toggle_GS_travel) {//飞向目标
 					ray.direction = Quaternion.LookRotation(system.vessel.transform.up, (system.vessel.rootPart.transform.position - system.vessel.mainBody.position).normalized) *
-						Quaternion.Euler(system.actualMark - mark, diff, 0f) * Vector3.forward;
+						Quaternion.Euler(system.actualPitch - targetPitch, diff, 0f) * Vector3.forward;
 				} else ray.direction = Quaternion.LookRotation(system.vessel.transform.up, (system.vessel.rootPart.transform.position - system.vessel.mainBody.position).normalized) *
-						Quaternion.Euler(system.actualMark - mark, yaw / 7, 0f) * Vector3.forward;//修正视线
+						Quaternion.Euler(system.actualPitch - targetPitch, yaw / 7, 0f) * Vector3.forward;//修正视线
 
 				lazor.Lazor.Aim(ray.direction);//瞄准
 			} else {
@@ -272,7 +272,7 @@ namespace Brametro
 			toggle_GS_travel.set = false;
 			toggleYaw.set = true;
 			toggleRoll.set = true;
-			toggleMark.set = true;
+			togglePitch.set = true;
 			PlaneOnOff();
 
 			MonoBehaviour.print("[Plane LGF On]");
@@ -286,7 +286,7 @@ namespace Brametro
 			toggle_GS_travel.set = false;
 			toggleYaw.set = false;
 			toggleRoll.set = false;
-			toggleMark.set = false;
+			togglePitch.set = false;
 
 			system.guiOverlays.toggleLGF = false;
 			system.guiOverlays.toggleLGFnewBearing = false;
@@ -320,8 +320,8 @@ namespace Brametro
 			else if(toggleYaw.Out()) yaw = 0;
 			if(toggleRoll.In()) roll = system.actualRoll;//倾斜值等于当前值
 			else if(toggleRoll.Out()) roll = 0;
-			if(toggleMark.In()) mark = system.actualMark;//俯仰值等于当前值
-			else if(toggleMark.Out()) mark = 0;
+			if(togglePitch.In()) targetPitch = system.actualPitch;//俯仰值等于当前值
+			else if(togglePitch.Out()) targetPitch = 0;
 			if(toggleBearing.In())
 			{
 				bearing = system.actualBearing;//偏航值等于当前值
@@ -397,9 +397,9 @@ namespace Brametro
 			GUI.enabled = !toggleAltitude;
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Pitch: ", GUILayout.ExpandWidth(true));
-			GUILayout.Label(system.actualMark.ToString("f2") + " °", GUILayout.Width(58));
-			if (float.TryParse(GUILayout.TextField(mark.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) mark = parsedFloat;
-			toggleMark.set = GUILayout.Toggle(toggleMark, "", GUILayout.Width(20), GUILayout.Height(20));
+			GUILayout.Label(system.actualPitch.ToString("f2") + " °", GUILayout.Width(58));
+			if (float.TryParse(GUILayout.TextField(targetPitch.ToString("f2"), GUILayout.Width(58)).Replace("\n", "").Replace("\r", ""), out parsedFloat)) targetPitch = parsedFloat;
+			togglePitch.set = GUILayout.Toggle(togglePitch, "", GUILayout.Width(20), GUILayout.Height(20));
 			GUILayout.EndHorizontal();
 			GUI.enabled = true;
 
@@ -545,10 +545,10 @@ namespace Brametro
 					}
 				}
 				if(!toggleAltitude) {
-					if(toggleMark) {//俯仰值微调
-						if(Input.GetKey(GameSettings.PITCH_DOWN.primary)) mark -= (precision ? .0075f : .075f);
-						else if(Input.GetKey(GameSettings.PITCH_UP.primary)) mark += (precision ? .0075f : .075f);
-					} else mark = system.actualMark;
+					if(togglePitch) {//俯仰值微调
+						if(Input.GetKey(GameSettings.PITCH_DOWN.primary)) targetPitch -= (precision ? .0075f : .075f);
+						else if(Input.GetKey(GameSettings.PITCH_UP.primary)) targetPitch += (precision ? .0075f : .075f);
+					} else targetPitch = system.actualPitch;
 				}
 			}
 
@@ -557,10 +557,10 @@ namespace Brametro
 			else if (bearing < 0) bearing = 360 + bearing;
 			else if(bearing > 720 || bearing < -720)  bearing = 0;//若超过+-720则自动轉回0度
 
-			if (mark > 90) {//限制俯仰值
-				mark = 90;
-			} else if (mark < -90) {
-				mark = -90;
+			if (targetPitch > 90) {//限制俯仰值
+				targetPitch = 90;
+			} else if (targetPitch < -90) {
+				targetPitch = -90;
 			}
 			if (roll > 90) {//限制倾斜值
 				roll = 90;
@@ -792,15 +792,15 @@ namespace Brametro
 			float av_y = (float)system.vessel.angularVelocity.y;//飞行器相对角位移速度y轴
 			float av_z = (float)system.vessel.angularVelocity.z;//飞行器相对角位移速度z轴
 
-			avgMark.Average(system.actualMark);//实际俯仰角平均值
+			avgPitch.Average(system.actualPitch);//实际俯仰角平均值
 			if (toggleAltitude)//自动演算
 			{
-				double Alta = Math.Sin((double)((double)avgMark * Mathf.Deg2Rad)) * avgAcc.Average(system.vessel.acceleration.magnitude);//垂直分量f*sin
+				double Alta = Math.Sin((double)((double)avgPitch * Mathf.Deg2Rad)) * avgAcc.Average(system.vessel.acceleration.magnitude);//垂直分量f*sin
 				double Altv = avgVspd.Average(system.vessel.verticalSpeed);
 				double Altc = cruiseAlt - system.vessel.orbit.altitude;
 				if (Time.fixedTime > lastTime)
 				{
-					avgMarkAcc.Average((system.actualMark - lastMark) / (Time.fixedTime - lastTime));//实际俯仰角平均值（相差数）
+					avgPitchAcc.Average((system.actualPitch - lastPitch) / (Time.fixedTime - lastTime));//实际俯仰角平均值（相差数）
 				}
 				float dPD = (float)system.vessel.atmDensity;//大气密度
 				dPDinv = Mathf.Clamp(2f - (float)system.vessel.staticPressure, 1f, 2f);//最低与最高压强之间的返回值
@@ -809,7 +809,7 @@ namespace Brametro
 				double Altoga = (900f) * dPDinv * dPDinv * dPDinv;
 				if ((Math.Abs(Altv) < 15 || Math.Abs(Altc) < 1500f * dPDinv) && system.vessel.orbit.altitude > 100)
 				{
-					if (Alta > 0 ? avgMarkAcc < Alta : avgMarkAcc > Alta)
+					if (Alta > 0 ? avgPitchAcc < Alta : avgPitchAcc > Alta)
 					{
 						if (Altc > 0)//竖直方向上落后于目标高度
 						{
@@ -850,8 +850,8 @@ namespace Brametro
 					}
 					else
 					{
-						if ((float)avgMarkAcc > 0) tuner -= (float)Math.Sqrt(Math.Abs(Alttoga)) / 500f * dPD * (float)avgMarkAcc;
-						else tuner += (float)Math.Sqrt(Math.Abs(Alttoga)) / 500f * dPD * (float)avgMarkAcc;
+						if ((float)avgPitchAcc > 0) tuner -= (float)Math.Sqrt(Math.Abs(Alttoga)) / 500f * dPD * (float)avgPitchAcc;
+						else tuner += (float)Math.Sqrt(Math.Abs(Alttoga)) / 500f * dPD * (float)avgPitchAcc;
 					}
 				}
 				else
@@ -862,13 +862,13 @@ namespace Brametro
 				tuner = Mathf.Clamp(tuner, -maxClimb, maxClimb);
 
 
-				mark = Mathf.Clamp((float)Math.Atan2(Alttoga, Altoga) * Mathf.Rad2Deg + tuner, -maxClimb, maxClimb);
+				targetPitch = Mathf.Clamp((float)Math.Atan2(Alttoga, Altoga) * Mathf.Rad2Deg + tuner, -maxClimb, maxClimb);
 
-				lastMark = system.actualMark;
+				lastPitch = system.actualPitch;
 				lastTime = Time.fixedTime;
 			}
-			float markdiff = Mathf.Clamp(mark - system.actualMark, -5f, 5f);//预期俯仰与实际俯仰差值
-			float pid_pitch_pitch = Mathf.Clamp(pid_plane_pitch.Update(markdiff, Time.deltaTime), -1f, 1f);
+			float pitchDiff = Mathf.Clamp(targetPitch - system.actualPitch, -5f, 5f);//预期俯仰与实际俯仰差值
+			float pid_pitch_pitch = Mathf.Clamp(pid_plane_pitch.Update(pitchDiff, Time.deltaTime), -1f, 1f);
 
 			//航向改变策略
 			if(toggleFollowLeader) {
@@ -877,7 +877,7 @@ namespace Brametro
 				float Yaw = leaderDir.y > 180f ? leaderDir.y - 360f : leaderDir.y; //偏向角度
 				float Pitch = leaderDir.x > 180f ? leaderDir.x - 360f : leaderDir.x; //俯仰角度
 				bearing = actualBearing_Velocity - Yaw; //目标偏航值
-				mark = system.actualMark + Pitch;
+				targetPitch = system.actualPitch + Pitch;
 
 				float b_diff = bearing - actualBearing_Velocity;//预期航向-实际方向
 				if(b_diff > 180f) b_diff -= 360f;//规定方向值范围
@@ -915,7 +915,7 @@ namespace Brametro
 					} else s.roll -= Mathf.Clamp((system.actualRoll - roll) * Mathf.Deg2Rad, -1f, 1f);//火箭飞行器滚动值回正
 				}
 
-				if(toggleMark || toggleAltitude) s.pitch = pid_pitch_pitch;//组件俯仰值微调
+				if(togglePitch || toggleAltitude) s.pitch = pid_pitch_pitch;//组件俯仰值微调
 			}
 			if(toggleDampen) {//阻尼
 				s.yaw = Mathf.Clamp(s.yaw + av_z * 2f, -1f, 1f);//飞行器偏向值补偿

@@ -30,7 +30,7 @@ namespace Brametro
 		public List<Component> targetsTracked = new List<Component>();
 		public double LATITUDE, LONGITUDE;
 		public bool IsHorizontal;
-		public float actualBearing, actualMark, actualRoll;
+		public float actualBearing, actualPitch, actualRoll;
 		public Vector3d rotatingFrameVelocity;
 
 		Component target;
@@ -95,12 +95,12 @@ namespace Brametro
 			Vector3 axis = vessel.mainBody.transform.up;
 			Vector3 north = (axis - up * Vector3.Dot(axis, up)).normalized;
 			Vector3 east = Vector3.Cross(up, north);
-			actualMark = Mathf.Asin(Mathf.Clamp(Vector3.Dot(nose, up), -1f, 1f)) * Mathf.Rad2Deg;
+			actualPitch = Mathf.Asin(Mathf.Clamp(Vector3.Dot(nose, up), -1f, 1f)) * Mathf.Rad2Deg;
 			actualBearing = (Mathf.Atan2(Vector3.Dot(nose, east), Vector3.Dot(nose, north)) * Mathf.Rad2Deg + 360f) % 360f;
 			// Bank around the nose from the local vertical to the top: 0 wings level, positive when the right wing goes down.
 			Vector3 refUp = (up - nose * Vector3.Dot(up, nose)).normalized;
 			actualRoll = Mathf.Atan2(Vector3.Dot(top, Vector3.Cross(refUp, nose)), Vector3.Dot(top, refUp)) * Mathf.Rad2Deg;
-			IsHorizontal = Mathf.Abs(actualMark) < 45f;
+			IsHorizontal = Mathf.Abs(actualPitch) < 45f;
 			LATITUDE = vessel.mainBody.GetLatitude(vessel.CoM);
 			LONGITUDE = vessel.mainBody.GetLongitude(vessel.CoM);
 			rotatingFrameVelocity = vessel.orbit.GetVel() - vessel.mainBody.getRFrmVel(vessel.CoM);
