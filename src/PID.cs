@@ -46,8 +46,6 @@ namespace Brametro {
 				return -1; // as the derivative will blow if dt happens trough 0
 			e1 = e0;
 			e0 = v;
-			float e01 = e0 - e1;
-			float e12 = e1 - e2;
 			float p = kp * (e0);
 			i += e0 * dt;
 			float d = kd * ((e0 - e1) / dt);
@@ -124,7 +122,6 @@ namespace Brametro {
 			
 			float sign = Math.Sign(error == 0f ? 1f : error);
 
-			float clampFactor = Mathf.Clamp((error * error) + 1f, 1f, 1000f);
 			float dampFactor = Mathf.Clamp((Math.Abs(derivative * derivative)) + 0.5f, 0.5f, 1000f);
 			
 			if (Math.Abs(error) < clampI)

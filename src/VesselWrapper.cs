@@ -85,9 +85,8 @@ namespace Brametro
 					{
 						double each = rest / left.Count;
 						double totaldrained = 0;
-						foreach (var pp in parts)
+						foreach (var p in parts)
 						{
-							var p = pp;
 							if (!p.Resources.Contains(resource))
 								continue;
 
@@ -116,9 +115,8 @@ namespace Brametro
 						if (totaldrained < 0.1)
 						{
 							next.Clear();
-							foreach (var pp in parts)
+							foreach (var p in parts)
 							{
-								var p = pp;
 								next.AddRange(p.children);
 							}
 						}
@@ -127,9 +125,8 @@ namespace Brametro
 					{
 						// is only necessasry because some parts of the system might have resource the draining part doesnt have
 						next.Clear();
-						foreach (var pp in parts)
+						foreach (var p in parts)
 						{
-							var p = pp;
 							next.AddRange(p.children);
 						}
 					}
@@ -177,9 +174,8 @@ namespace Brametro
 					bool allFull = true;
 					bool filled = false;
 
-					foreach (var pp in parts)
+					foreach (var p in parts)
 					{
-						var p = pp;
 						if (!p.Resources.Contains(resource))
 							continue;
 
@@ -201,9 +197,8 @@ namespace Brametro
 					if (allFull)
 					{
 						next.Clear();
-						foreach (var pp in parts)
+						foreach (var p in parts)
 						{
-							var p = pp;
 							if (p.children.Count > 0)
 								next.AddRange(p.children);
 						}
@@ -356,9 +351,8 @@ namespace Brametro
 		{
 			mass = 0f;
 			
-			foreach (Part pp in vessel.parts)
+			foreach (Part p in vessel.parts)
 			{
-				var p = pp;
 				mass += p.mass;
 				foreach (var o in tasks)
 					o(p);
@@ -366,15 +360,13 @@ namespace Brametro
 			
 			if (vessel == FlightGlobals.ActiveVessel || force)
 			{
-				foreach (var rp in resourceParts.Values)
+				foreach (var r in resourceParts.Values)
 				{
-					var r = rp;
 					r.Clear();
 				}
 				
-				foreach (var pp in resourcesInParts)
+				foreach (var p in resourcesInParts)
 				{
-					var p = pp;
 					
 					if (p.localRoot != vessel.rootPart)
 					{
@@ -391,9 +383,8 @@ namespace Brametro
 					}
 				}
 				
-				foreach (var rp in resourceParts.Values)
+				foreach (var r in resourceParts.Values)
 				{
-					var r = rp;
 					r.flow.Average((r.amountPre - r.amount) / Time.deltaTime);
 					r.amountPre = r.amount;
 				}

@@ -31,11 +31,11 @@ namespace Brametro
     }
     public bool Enabled
     {
-      get { return (bool)this.enabled; }
+      get { return this.enabled; }
     }
     public bool ConfiguredEVA
     {
-      get { return (bool)this.configuredEVA; }
+      get { return this.configuredEVA; }
       set { this.configuredEVA.set = value; this.swapConfig(); }
     }
     public Color Color { get { return this.color; } }
@@ -103,19 +103,15 @@ namespace Brametro
 
     public int OnFixedUpdate()
     {
-      int i;
-      LazorAimable l;
       int lazorsControled = 0;
       if (this.enabled.In())
       {
         this.OnEnable();
-        foreach (int x in this.GetClaimedLazors())
+        foreach (int i in this.GetClaimedLazors())
         {
-          i = x;
           if (this.system.config.LazorCounterparts.ContainsKey(i))
-          foreach (LazorAimable lazor in this.system.config.LazorCounterparts[i])
+          foreach (LazorAimable l in this.system.config.LazorCounterparts[i])
           {
-            l = lazor;
             if (l != null)
               l.Lazor.On();
           }
@@ -125,13 +121,11 @@ namespace Brametro
       else if (this.enabled.Out())
       {
         this.OnDisable();
-        foreach (int y in this.GetClaimedLazors())
+        foreach (int i in this.GetClaimedLazors())
         {
-          i = y;
           if (this.system.config.LazorCounterparts.ContainsKey(i))
-          foreach (LazorAimable lazor in this.system.config.LazorCounterparts[i])
+          foreach (LazorAimable l in this.system.config.LazorCounterparts[i])
           {
-            l = lazor;
             if (l != null)
               l.Lazor.Off();
           }
@@ -140,14 +134,12 @@ namespace Brametro
       }
       if (this.enabled)
       {
-        foreach (int x in GetClaimedLazors())
+        foreach (int i in GetClaimedLazors())
         {
-          i = x;
           if (this.system.config.LazorCounterparts.ContainsKey(i))
           {
-            foreach (LazorAimable lazor in this.system.config.LazorCounterparts[i])
+            foreach (LazorAimable l in this.system.config.LazorCounterparts[i])
             {
-              l = lazor;
               if (l != null)
               {
                 this.ExecuteCommand(l);

@@ -46,8 +46,6 @@ namespace Brametro
             Vector3 perpendicularVelocity = Vector3.Cross(myVelocity, missileToTarget) / (missileToTarget.magnitude * missileToTarget.magnitude);
             Vector3 offsetVelocity = 60 * Vector3.Cross(myVelocity, perpendicularVelocity);
            
-            float computedRange = Vector3.Angle(myVelocity, missileToTarget);
-            
             Vector3 newVelocity = myVelocity - offsetVelocity;
 
             float pitch = 0;

@@ -374,7 +374,7 @@ namespace Brametro
 			GUILayout.Label(" °", Util.StdLabelSmallCustom(LazorSystem.COLOR_list_identifier));
 			GUILayout.EndHorizontal();
 
-			GUILayout.HorizontalSlider((float)sideSlipAngle, -5f, 5f, Util.Slider_balance, Util.Slider_balance_button, GUILayout.Width(190), GUILayout.Height(24));//倾斜条（当前倾斜值，最小倾斜值，最大倾斜值）
+			GUILayout.HorizontalSlider(sideSlipAngle, -5f, 5f, Util.Slider_balance, Util.Slider_balance_button, GUILayout.Width(190), GUILayout.Height(24));//倾斜条（当前倾斜值，最小倾斜值，最大倾斜值）
 			GUILayout.Space(5);
 
 			float parsedFloat;
@@ -788,14 +788,14 @@ namespace Brametro
 			if (diff > 180) diff -= 360;//规定方向值范围
 			else if (diff < -180) diff += 360;
 
-			float av_x = (float)system.vessel.angularVelocity.x;//飞行器相对角位移速度x轴
-			float av_y = (float)system.vessel.angularVelocity.y;//飞行器相对角位移速度y轴
-			float av_z = (float)system.vessel.angularVelocity.z;//飞行器相对角位移速度z轴
+			float av_x = system.vessel.angularVelocity.x;//飞行器相对角位移速度x轴
+			float av_y = system.vessel.angularVelocity.y;//飞行器相对角位移速度y轴
+			float av_z = system.vessel.angularVelocity.z;//飞行器相对角位移速度z轴
 
 			avgPitch.Average(system.actualPitch);//实际俯仰角平均值
 			if (toggleAltitude)//自动演算
 			{
-				double Alta = Math.Sin((double)((double)avgPitch * Mathf.Deg2Rad)) * avgAcc.Average(system.vessel.acceleration.magnitude);//垂直分量f*sin
+				double Alta = Math.Sin(avgPitch * Mathf.Deg2Rad) * avgAcc.Average(system.vessel.acceleration.magnitude);//垂直分量f*sin
 				double Altv = avgVspd.Average(system.vessel.verticalSpeed);
 				double Altc = cruiseAlt - system.vessel.orbit.altitude;
 				if (Time.fixedTime > lastTime)
@@ -805,7 +805,6 @@ namespace Brametro
 				float dPD = (float)system.vessel.atmDensity;//大气密度
 				dPDinv = Mathf.Clamp(2f - (float)system.vessel.staticPressure, 1f, 2f);//最低与最高压强之间的返回值
 
-				double Alttoga = Altc;
 				double Altoga = (900f) * dPDinv * dPDinv * dPDinv;
 				if ((Math.Abs(Altv) < 15 || Math.Abs(Altc) < 1500f * dPDinv) && system.vessel.orbit.altitude > 100)
 				{
@@ -850,8 +849,8 @@ namespace Brametro
 					}
 					else
 					{
-						if ((float)avgPitchAcc > 0) tuner -= (float)Math.Sqrt(Math.Abs(Alttoga)) / 500f * dPD * (float)avgPitchAcc;
-						else tuner += (float)Math.Sqrt(Math.Abs(Alttoga)) / 500f * dPD * (float)avgPitchAcc;
+						if ((float)avgPitchAcc > 0) tuner -= (float)Math.Sqrt(Math.Abs(Altc)) / 500f * dPD * (float)avgPitchAcc;
+						else tuner += (float)Math.Sqrt(Math.Abs(Altc)) / 500f * dPD * (float)avgPitchAcc;
 					}
 				}
 				else
@@ -862,7 +861,7 @@ namespace Brametro
 				tuner = Mathf.Clamp(tuner, -maxClimb, maxClimb);
 
 
-				targetPitch = Mathf.Clamp((float)Math.Atan2(Alttoga, Altoga) * Mathf.Rad2Deg + tuner, -maxClimb, maxClimb);
+				targetPitch = Mathf.Clamp((float)Math.Atan2(Altc, Altoga) * Mathf.Rad2Deg + tuner, -maxClimb, maxClimb);
 
 				lastPitch = system.actualPitch;
 				lastTime = Time.fixedTime;

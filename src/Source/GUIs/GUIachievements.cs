@@ -286,18 +286,16 @@ namespace Brametro {
             scrollArea = GUILayout.BeginScrollView(scrollArea, false, false, GUILayout.MinHeight(clamp), GUILayout.ExpandHeight(false));
             GUILayout.BeginVertical(GUILayout.MaxWidth(windowPos.width - 22));
 
-            Achievement tmp;
             foreach (string keyStore in achievements_All.Keys) {
                 if (toggleSoI) {
                     if (keyStore == system.vessel.mainBody.name) {
                         GUILayout.Label(keyStore + " (" + achievements_Completed[keyStore] + "/" + achievements_All[keyStore].Count + ")", listItemHeader);
                         foreach (var achievement in achievements_All[keyStore]) {
-                            tmp = achievement;
-                            if (tmp.completed) {
-                                if (toggleCompleted) GUILayout.Label("   " + tmp.aT + " " + tmp.time.ToShortDateString(), listItemCompleted);
+                            if (achievement.completed) {
+                                if (toggleCompleted) GUILayout.Label("   " + achievement.aT + " " + achievement.time.ToShortDateString(), listItemCompleted);
                             }
                             else
-                                GUILayout.Label("   " + tmp.aT + ((tmp.aT == AchievementType.Return && returnList.Contains(keyStore))?" (R)":""), listItem);
+                                GUILayout.Label("   " + achievement.aT + ((achievement.aT == AchievementType.Return && returnList.Contains(keyStore))?" (R)":""), listItem);
                         }
                     }
                 }
@@ -307,12 +305,11 @@ namespace Brametro {
                             collapsedItems.Add(keyStore);
                         }
                         foreach (var achievement in achievements_All[keyStore]) {
-                            tmp = achievement;
-                            if (tmp.completed) {
-                                if (toggleCompleted) GUILayout.Label("   " + tmp.aT + " " + tmp.time.ToShortDateString(), listItemCompleted);
+                            if (achievement.completed) {
+                                if (toggleCompleted) GUILayout.Label("   " + achievement.aT + " " + achievement.time.ToShortDateString(), listItemCompleted);
                             }
                             else {
-                                GUILayout.Label("   " + tmp.aT + ((tmp.aT == AchievementType.Return && returnList.Contains(keyStore)) ? " (progress)" : ""), listItem);
+                                GUILayout.Label("   " + achievement.aT + ((achievement.aT == AchievementType.Return && returnList.Contains(keyStore)) ? " (progress)" : ""), listItem);
                             }
                         }
                     }

@@ -93,9 +93,7 @@ namespace Brametro
 				if(module.toggle)
 				{
 					foreach (int cp in module.counterparts) {
-						int cpID=cp;
-						foreach (Part p in modulesCounterparts[cpID]) {
-							Part end = p;
+						foreach (Part end in modulesCounterparts[cp]) {
 							if (end != null && !end.packed && !end.isConnected && end.Modules["LazorControlT2"].Fields.GetValue<bool>("receiveControl")) {
 								Vector3 newdetonatorAim = Controllers.MissileControl (end, system.Target, system.Leader.GetAim (), pids [end].yaw, pids [end].pitch, modulesT2Active [i].proximitydetonate?modulesT2Active [i].proximitydetonate_range:0f);
 								BaseEventData data = new BaseEventData (BaseEventData.Sender.AUTOPILOT);
@@ -114,9 +112,7 @@ namespace Brametro
 				if(modulesT1Active[i].toggle)
 				{	
 					foreach (int cp in modulesT1Active[i].counterparts) {
-						int cpID=cp;
-						foreach (Part p in modulesCounterparts[cpID]) {
-							Part end = p;
+						foreach (Part end in modulesCounterparts[cp]) {
 							if (end != null) {
 								
 								end.Modules ["LazorControlT1"].Fields.SetValue<bool> ("underControl", true);
@@ -148,9 +144,7 @@ namespace Brametro
 				} 
 				else {
 					foreach (int cp in modulesT1Active[i].counterparts) {
-						int cpID = cp;
-						foreach (Part p in modulesCounterparts[cpID]) {
-							Part end = p;
+						foreach (Part end in modulesCounterparts[cp]) {
 							if (end) {	
 								end.Modules ["LazorControlT1"].Fields.SetValue<bool> ("underControl", false);
 								end.Modules ["LazorTriggerContinous"].Fields.SetValue ("triggerOn", false);
