@@ -25,7 +25,7 @@ namespace Brametro
 					Texture2D				textureHighlight	= Util.getTexture(Color.yellow);
 					Texture2D				textureNormal		= Util.getTexture(Color.clear);
 					int						index				= 23;
-		private		Color					colorHeader			= new Color(0.282f, 1f, 0.803f, 1f);	// Mint green
+		private		Color					colorHeader			= LazorGlobals.COLOR_GREENISH;
 		private enum TargetModes
 		{
 			Targets,

@@ -5,7 +5,7 @@ namespace Brametro
 {
 	class LazorSystem : Part
 	{
-		public static Color COLOR_list_identifier = new Color(0.282f, 1f, 0.803f, 1f);
+		public static Color COLOR_list_identifier = LazorGlobals.COLOR_GREENISH;
 
 		public GUIController guiController;
 		public Config config;
