@@ -152,33 +152,33 @@ namespace Brametro
 							index++;
 							foreach(GUItargetsListItem j in list)
 							{
-								if(j.c == null)
+								if(j.target == null)
 								{
 									system.targetList.AddTask(j, system.targetList.Remove);
 								}
 								else
 								{	// Colour type code
-									if(j.c is Vessel && system.IsActiveVessel((Vessel)j.c))
+									if(j.target is Vessel && system.IsActiveVessel((Vessel)j.target))
 									{
 										listItem.normal.textColor = Color.green;
 										if(GUILayout.Button(j.name, listItem)) focusedListItem = j.id;
 										listItem.normal.textColor = Color.white;
 									}
-									else if(j.c == system.Target && system.targetsTracked.Contains(j.c))
+									else if(j.target == system.Target && system.targetsTracked.Contains(j.target))
 									{
 										GUILayout.BeginHorizontal();
 										GUILayout.Label("(X)", Util.StdLabelSmallCustom(Color.red));
 										if(GUILayout.Button(j.name, focusedListItem==j.id ? listItemSelected : listItem)) focusedListItem = j.id;
 										GUILayout.EndHorizontal();
 									}
-									else if(j.c == system.Target)
+									else if(j.target == system.Target)
 									{
 										GUILayout.BeginHorizontal();
 										GUILayout.Label("X", Util.StdLabelSmallCustom(Color.red));
 										if(GUILayout.Button(j.name, focusedListItem==j.id ? listItemSelected : listItem)) focusedListItem = j.id;
 										GUILayout.EndHorizontal();
 									}
-									else if(system.targetsTracked.Contains(j.c))
+									else if(system.targetsTracked.Contains(j.target))
 									{
 										GUILayout.BeginHorizontal();
 										GUILayout.Label("()", Util.StdLabelSmallCustom(Color.red));
@@ -220,9 +220,9 @@ namespace Brametro
 						}
 						GUILayout.EndHorizontal();
 						
-						if(i.c is Vessel && ((Vessel)i.c).isEVA)
+						if(i.target is Vessel && ((Vessel)i.target).isEVA)
 						{
-							Util.GUIButton_BeamAboard(system, (Vessel)i.c);
+							Util.GUIButton_BeamAboard(system, (Vessel)i.target);
 						}
 					}
 				}
@@ -281,8 +281,8 @@ namespace Brametro
 		
 		public virtual void StdButtonTarget(GUItargetsListItem i)
 		{
-			if(!(i.c is Vessel) || !system.IsActiveVessel((Vessel)i.c))
-			if(system.Target==i.c)
+			if(!(i.target is Vessel) || !system.IsActiveVessel((Vessel)i.target))
+			if(system.Target==i.target)
 			{
 				if(GUILayout.Button("UnTarget")) system.Target	= null;
 			}
@@ -290,53 +290,53 @@ namespace Brametro
 			{
 				if(GUILayout.Button("Target"))
 				{
-					system.Target	= i.c;
+					system.Target	= i.target;
 				}
 			}
 		}
 		
 		public void StdButtonTrack(GUItargetsListItem i)
 		{
-			if(!(i.c is Vessel) || !system.IsActiveVessel((Vessel)i.c))
+			if(!(i.target is Vessel) || !system.IsActiveVessel((Vessel)i.target))
 			{
-				if(!system.targetsTracked.Contains(i.c))
+				if(!system.targetsTracked.Contains(i.target))
 				{
 					if(GUILayout.Button("Track"))
-						system.TrackTarget(i.c);
+						system.TrackTarget(i.target);
 				}
 				else
 				{
 					if(GUILayout.Button("UnTrack"))
-						system.UnTrackTarget(i.c);
+						system.UnTrackTarget(i.target);
 				}
 			}
 		}
 		
 		public virtual void StdButtonFly(GUItargetsListItem i)
 		{
-			if(i.c is Vessel && !system.IsActiveVessel((Vessel)i.c))
+			if(i.target is Vessel && !system.IsActiveVessel((Vessel)i.target))
 			{
 				if(GUILayout.Button("Fly"))
 				{
-					FlightGlobals.SetActiveVessel((Vessel)i.c);
+					FlightGlobals.SetActiveVessel((Vessel)i.target);
 				}
 			}
-			else if(i.c is Vessel && FlightGlobals.ActiveVessel != system.vessel)
+			else if(i.target is Vessel && FlightGlobals.ActiveVessel != system.vessel)
 			{
 				if(GUILayout.Button("Set Focus"))
 				{
-					FlightGlobals.SetActiveVessel((Vessel)i.c);
+					FlightGlobals.SetActiveVessel((Vessel)i.target);
 				}
 			}
 		}
 		
 		public void ButtonSefDestruct(GUItargetsListItem i)
 		{
-			if(i.c!=null && i.c is Vessel)
+			if(i.target!=null && i.target is Vessel)
 			{
 				if(GUILayout.Button("S-D"))
 				{
-					deathVessel					= (Vessel)i.c;
+					deathVessel					= (Vessel)i.target;
 					activeGUItargetsListItem	= i;
 					visiblePopUp.set			= true;
 				}

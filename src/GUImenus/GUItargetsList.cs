@@ -15,16 +15,16 @@ namespace Brametro
 		public string					id;
 		public TargetType				type;
 		public string					name;
-		public Component				c;
+		public Component				target;
 		public int						a, b;
 		public GUItargetsList.Buttons[]	buttons;
 
-		public GUItargetsListItem(string id, TargetType type, string name, Component c, int a, int b)
+		public GUItargetsListItem(string id, TargetType type, string name, Component target, int a, int b)
 		{
 			this.id		= id;
 			this.type	= type;
 			this.name	= name;
-			this.c		= c;
+			this.target	= target;
 			this.a		= a;
 			this.b		= b;
 		}
