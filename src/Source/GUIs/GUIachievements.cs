@@ -185,8 +185,6 @@ namespace Brametro {
                         }
                         catch (Exception e) { PDebug.Log("[LAZOR] " + e.ToString()); }
                     }
-                    Reader.Close();
-                    Reader.Dispose();
                 }
                 catch (KSP.IO.IOException ioe) { PDebug.Log("[LAZOR] " + ioe.ToString()); }
                 catch (Exception e) { PDebug.Log("[LAZOR] " + e.ToString()); }
@@ -218,8 +216,6 @@ namespace Brametro {
                         counter_KerbalsKilled = int.Parse(counter[0]);
                         counter_VesselsDestroyed = int.Parse(counter[1]);
                     }
-                    Reader.Close();
-                    Reader.Dispose();
                 }
                 catch (KSP.IO.IOException ioe) { PDebug.Log("[LAZOR] " + ioe.ToString()); }
                 catch (Exception e) { PDebug.Log("[LAZOR] " + e.ToString()); }
